@@ -189,7 +189,7 @@ internal partial class Module1
         uint pageOffset = (uint)*(int*)((int)region + 8);
         *(int*)((int)region + 8) = *(int*)((int)other + 8);
         *(int*)((int)other + 8) = (int)pageOffset;
-        boost.interprocess.mode_t mode = (boost.interprocess.mode_t)*(int*)((int)region + 12);
+        boost.interprocess.mode_t mode = (boost.interprocess.mode_t)(*(int*)((int)region + 12));
         *(int*)((int)region + 12) = *(int*)((int)other + 12);
         *(int*)((int)other + 12) = (int)mode;
         void* handle = (void*)*(int*)((int)region + 16);

@@ -1,0 +1,180 @@
+using System;
+using System.Threading;
+
+internal partial class Module1
+{
+    /// <summary>
+    /// A queue holds this many messages of 16 bytes: the code, then the time of the tag in
+    /// milliseconds since 1970-01-01 UTC.
+    /// </summary>
+    internal const int QueueMessages = 1024, QueueMessageSize = 16;
+
+    /// <summary>
+    /// The queue that ST_TagNow sends to, made by the mode 3 constructor; 0 when there is none.
+    /// </summary>
+    static int tagQueue;
+
+    /// <summary>
+    /// The path of the named shared memory, in the temporary folder that both sides find. The
+    /// string comes from csd; the caller frees it.
+    /// </summary>
+    internal static unsafe std.eh* SharedMemoryPath(sbyte* name)
+    {
+        sbyte* folder = stackalloc sbyte[260];
+        GetTempPathA(260, folder);
+        std.eh* path = bsb((std.eh*)csd(24u), folder);
+        bse(path, name);
+        return path;
+    }
+
+    /// <summary>
+    /// Creates (emptied) or opens the named queue and maps it. The queue block holds the shared
+    /// memory object at +0, its handle closed once mapped, and the mapped region at +32. The mapping
+    /// starts with the mutex (+0), the condition (+4), the capacity (+16), the message size (+20),
+    /// the count (+24) and the oldest slot (+28); the messages follow from +32. Returns the block,
+    /// or 0 when the shared memory cannot be had.
+    /// </summary>
+    internal static unsafe int MessageQueueOpen(sbyte* name, bool create)
+    {
+        int queue = (int)csd(52u);
+        boost.interprocess.shared_memory_object* memory = boy((boost.interprocess.shared_memory_object*)queue);
+        bsc((std.eh*)(queue + 8), name);
+        std.eh* path = SharedMemoryPath(name);
+        std.aw start;
+        uint file = CreateFileA(bsv(bsh(path, &start)), GENERIC_READ | GENERIC_WRITE, 3, null, create ? CREATE_ALWAYS : OPEN_EXISTING, 0, null);
+        bsd(path);
+        delete((void*)path);
+        if (file == 0xffffffff)
+        {
+            bsd((std.eh*)(queue + 8));
+            delete(queue);
+            return 0;
+        }
+        *(int*)memory = (int)file;
+        *(int*)(queue + 4) = (int)boost.interprocess.mode_t.read_write;
+        long size = 32 + QueueMessages * QueueMessageSize;
+        if (create)
+        {
+            SetFilePointerEx(file, size, null, FILE_BEGIN);
+            SetEndOfFile(file);
+        }
+        else
+        {
+            SetFilePointerEx(file, 0, &size, FILE_END);
+        }
+        boost.interprocess.mapped_region* region = bpz((boost.interprocess.mapped_region*)(queue + 32));
+        uint mapping = CreateFileMappingA(file, null, PAGE_READWRITE, 0, (uint)size, null);
+        *(int*)region = (int)MapViewOfFileEx(mapping, FILE_MAP_WRITE, 0, 0, (uint)size, null);
+        *(int*)((int)region + 4) = (int)size;
+        *(int*)((int)region + 12) = (int)boost.interprocess.mode_t.read_write;
+        *(int*)((int)region + 16) = (int)mapping;
+        bpg(memory);
+        if (create)
+        {
+            int data = (int)bpv(region);
+            *(int*)(data + 16) = QueueMessages;
+            *(int*)(data + 20) = QueueMessageSize;
+        }
+        return queue;
+    }
+
+    /// <summary>
+    /// Unmaps the queue and frees its block; the shared memory stays for the other side.
+    /// </summary>
+    internal static unsafe void MessageQueueClose(int queue)
+    {
+        bpt((boost.interprocess.mapped_region*)(queue + 32));
+        bsd((std.eh*)(queue + 8));
+        delete(queue);
+    }
+
+    /// <summary>
+    /// Copies one message in after the others under the lock, then notifies. False when the queue
+    /// is full.
+    /// </summary>
+    internal static unsafe bool MessageQueueSend(int queue, void* message)
+    {
+        int data = (int)bpv((boost.interprocess.mapped_region*)(queue + 32));
+        boost.interprocess.interprocess_mutex* mutex = (boost.interprocess.interprocess_mutex*)data;
+        SpinMutexLock(bqd(mutex));
+        int count = *(int*)(data + 24);
+        int capacity = *(int*)(data + 16);
+        int size = *(int*)(data + 20);
+        bool sent = count < capacity;
+        if (sent)
+        {
+            int slot = (*(int*)(data + 28) + count) % capacity;
+            Buffer.MemoryCopy(message, (void*)(data + 32 + slot * size), size, size);
+            *(int*)(data + 24) = count + 1;
+        }
+        bqg(mutex);
+        if (sent)
+        {
+            bqo((boost.interprocess.interprocess_condition*)(data + 4));
+        }
+        return sent;
+    }
+
+    /// <summary>
+    /// Sends the code, with the time now, to the queue of the mode 3 channel. False when there is
+    /// no queue or it is full.
+    /// </summary>
+    internal static unsafe bool ST_TagNow(ulong code)
+    {
+        if (tagQueue == 0)
+        {
+            return false;
+        }
+        long fileTime;
+        GetSystemTimeAsFileTime(&fileTime);
+        ulong* message = stackalloc ulong[2];
+        message[0] = code;
+        // File time counts 100 ns ticks from 1601; 116444736000000000 of them lie before 1970.
+        message[1] = (ulong)((fileTime - 116444736000000000L) / 10000);
+        return MessageQueueSend(tagQueue, message);
+    }
+
+    /// <summary>
+    /// Removes the named queue's shared memory. True when it was there.
+    /// </summary>
+    internal static unsafe bool bpe(sbyte* name)
+    {
+        std.eh* path = SharedMemoryPath(name);
+        std.aw start;
+        bool removed = DeleteFileA(bsv(bsh(path, &start)));
+        bsd(path);
+        delete((void*)path);
+        return removed;
+    }
+
+    internal static unsafe void SpinMutexLock(boost.interprocess.ipcdetail.spin_mutex* mutex)
+    {
+        while (Interlocked.CompareExchange(ref *(int*)mutex, 1, 0) != 0)
+        {
+            Thread.Yield();
+        }
+    }
+
+    internal static unsafe void bpj(boost.interprocess.ipcdetail.spin_mutex* mutex)
+    {
+        Interlocked.Exchange(ref *(int*)mutex, 0);
+    }
+
+    /// <summary>
+    /// Notify: with no waiters, nothing happens. Otherwise the command is posted once the last one
+    /// was taken, and the enter mutex stays locked until the last waiter it wakes unlocks it.
+    /// </summary>
+    internal static unsafe void bql(boost.interprocess.ipcdetail.spin_condition* condition, int command)
+    {
+        SpinMutexLock((boost.interprocess.ipcdetail.spin_mutex*)condition);
+        if (Volatile.Read(ref *(int*)((int)condition + 8)) == 0)
+        {
+            bpj((boost.interprocess.ipcdetail.spin_mutex*)condition);
+            return;
+        }
+        while (Interlocked.CompareExchange(ref *(int*)((int)condition + 4), command, 0) != 0)
+        {
+            Thread.Yield();
+        }
+    }
+}

@@ -1,0 +1,40 @@
+internal partial class Module1
+{
+    // The get area of std.fq: its start (eback) +4, the next byte (gptr) +8 and its end (egptr)
+    // +12; the put area: pbase +16, pptr +20, epptr +24.
+
+    internal static unsafe sbyte* crk(std.fq* buffer)
+    {
+        return (sbyte*)*(int*)((int)buffer + 4);
+    }
+
+    internal static unsafe sbyte* crl(std.fq* buffer)
+    {
+        return (sbyte*)*(int*)((int)buffer + 8);
+    }
+
+    internal static unsafe sbyte* cro(std.fq* buffer)
+    {
+        return (sbyte*)*(int*)((int)buffer + 12);
+    }
+
+    internal static unsafe sbyte* crn(std.fq* buffer)
+    {
+        return (sbyte*)*(int*)((int)buffer + 20);
+    }
+
+    /// <summary>
+    /// Moves the next byte of the get area by n.
+    /// </summary>
+    internal static unsafe void crp(std.fq* buffer, int n)
+    {
+        *(int*)((int)buffer + 8) = *(int*)((int)buffer + 8) + n;
+    }
+
+    internal static unsafe void crq(std.fq* buffer, sbyte* first, sbyte* next, int end)
+    {
+        *(int*)((int)buffer + 4) = (int)first;
+        *(int*)((int)buffer + 8) = (int)next;
+        *(int*)((int)buffer + 12) = end;
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Text;
+
+// The channels, the port registers and the tagging queue are shared by the whole DLL.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Blocks for Module1 come from csd, below 2 GiB, as new made them.
+/// </summary>
+internal static unsafe class Low
+{
+    internal const short Port = 0x378;
+
+    internal static sbyte* Text(string text)
+    {
+        byte* block = (byte*)Module1.csd((uint)text.Length + 1);
+        Encoding.Latin1.GetBytes(text, new Span<byte>(block, text.Length));
+        return (sbyte*)block;
+    }
+
+    internal static std.eh* Str(string text)
+    {
+        return Module1.bsb((std.eh*)Module1.csd(24u), Text(text));
+    }
+
+    internal static string Read(std.eh* str)
+    {
+        std.aw begin;
+        return new string(Module1.bsv(Module1.bsh(str, &begin)), 0, (int)Module1.bsl(str));
+    }
+
+    internal static OVComm* Channel(int mode, string name = null)
+    {
+        OVComm* comm = (OVComm*)Module1.csd(44u);
+        new Span<byte>(comm, 44).Fill(0xee);
+        return Module1.OVCommCreate(comm, mode, Port, name == null ? null : Text(name));
+    }
+}
