@@ -1,6 +1,6 @@
 // Opens a tagging channel as a stimulus program would, marks a flash of each kind and shows what the
 // channel carried. Usage: Example MODE [DEVICE]  (1-2 parallel port, 3 software tagging, 4 serial
-// port on DEVICE, a file or a pty).
+// port on DEVICE, a file that stands for it).
 using System;
 using System.IO;
 using System.Text;
