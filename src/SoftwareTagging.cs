@@ -41,7 +41,7 @@ internal partial class Module1
         bsc((std.eh*)(queue + 8), name);
         std.eh* path = SharedMemoryPath(name);
         std.aw start;
-        uint file = CreateFileA(bsv(bsh(path, &start)), GENERIC_READ | GENERIC_WRITE, 3, null, create ? CREATE_ALWAYS : OPEN_EXISTING, 0, null);
+        uint file = CreateFileA(bsv(bsh(path, &start)), GENERIC_READ | GENERIC_WRITE, FILE_SHARE_READ | FILE_SHARE_WRITE, null, create ? CREATE_ALWAYS : OPEN_EXISTING, 0, null);
         bsd(path);
         delete((void*)path);
         if (file == 0xffffffff)

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
     const uint GENERIC_READ = 0x80000000, GENERIC_WRITE = 0x40000000;
-    const uint CREATE_ALWAYS = 2, OPEN_EXISTING = 3, FILE_BEGIN = 0, FILE_END = 2;
+    const uint FILE_SHARE_READ = 1, FILE_SHARE_WRITE = 2, CREATE_ALWAYS = 2, OPEN_EXISTING = 3, FILE_BEGIN = 0, FILE_END = 2;
     const uint PAGE_READWRITE = 4, FILE_MAP_WRITE = 2;
     const int O_RDONLY = 0, O_WRONLY = 1, O_RDWR = 2, O_CREAT = 0x40, O_TRUNC = 0x200;
 
