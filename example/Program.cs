@@ -34,26 +34,26 @@ internal static unsafe class Program
             {
                 queue = Module1.AcquisitionOpen((sbyte*)namePointer);
             }
-            Module1.brp(comm, 10);
-            Module1.brq(comm, 20);
-            Module1.brr(comm, 30);
-            Module1.brs(comm, 40);
-            Module1.brt(comm, 50);
-            Module1.bru(comm, 60);
-            Module1.brv(comm, 70);
-            Module1.brw(comm, 80);
+            Module1.SetTargetRowCode(comm, 10);
+            Module1.SetTargetColumnCode(comm, 20);
+            Module1.SetNonTargetRowCode(comm, 30);
+            Module1.SetNonTargetColumnCode(comm, 40);
+            Module1.SetStoredCode1(comm, 50);
+            Module1.SetStoredCode2(comm, 60);
+            Module1.SetStoredCode3(comm, 70);
+            Module1.SetStoredCode4(comm, 80);
             Console.WriteLine($"mode {mode}: codes 10 20 30 40 50 60 70 80");
-            Module1.bqr(comm, 3);
+            Module1.SendTargetRow(comm, 3);
             Show("target row 3");
-            Module1.bqw(comm, 2);
+            Module1.SendNonTargetColumn(comm, 2);
             Show("non-target column 2");
-            Module1.bqz(comm);
+            Module1.SendStoredCode3(comm);
             Show("stored-code marker");
-            Module1.bqy(comm);
+            Module1.SendClear(comm);
             Show("clear");
             if (mode == 4)
             {
-                Module1.bro((serialib*)*(int*)((int)comm + 8), 1);
+                Module1.SerialRelease((serialib*)*(int*)((int)comm + 8), 1);
             }
             if (mode == 3)
             {

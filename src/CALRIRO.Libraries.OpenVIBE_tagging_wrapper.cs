@@ -241,23 +241,23 @@ internal partial class Module1
     /// Sends the base at +12 plus offset on the channel picked by the mode at +0. Any mode other
     /// than 1 to 4 sends nothing.
     /// </summary>
-    internal static unsafe void bqr(OVComm* comm,int offset)
+    internal static unsafe void SendTargetRow(OVComm* comm,int offset)
     {
         int code = *(int*)((int)comm + 12) + offset;
         int mode = *(int*)comm;
         if (mode == 1)
         {
             // Mode 1 always sends 128 here. Neither the base nor the offset affects it.
-            cnw(*(int*)((int)comm + 4), 128u);
+            ParallelWrite(*(int*)((int)comm + 4), 128u);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), (uint)code);
+            ParallelWrite(*(int*)((int)comm + 4), (uint)code);
         }
         else if (mode == 4)
         {
             // Mode 4 keeps only the low 8 bits. A code of 300 goes out as 44.
-            cob(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
         }
         else if (mode == 3)
         {
@@ -266,21 +266,21 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void bqs(OVComm* comm,int offset)
+    internal static unsafe void SendTargetColumn(OVComm* comm,int offset)
     {
         int code = *(int*)((int)comm + 16) + offset;
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 128u);
+            ParallelWrite(*(int*)((int)comm + 4), 128u);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), (uint)code);
+            ParallelWrite(*(int*)((int)comm + 4), (uint)code);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
         }
         else if (mode == 3)
         {
@@ -293,41 +293,42 @@ internal partial class Module1
     /// the code sent is 113 and the base goes back to 10. The restore must follow the send, or
     /// every later send keeps the extra 100.
     /// </summary>
-    internal static unsafe void bqt(OVComm* comm,int offset)
+    internal static unsafe void SendShiftedTargetRow(OVComm* comm,int offset)
     {
         *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + 100;
-        bqr(comm, offset);
+        SendTargetRow(comm, offset);
         *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + -100;
     }
 
     /// <summary>
-    /// Same 100 shift as bqt, applied to the base at +16.
+    /// Same 100 shift as SendShiftedTargetRow, applied to the base at +16.
     /// </summary>
-    internal static unsafe void bqu(OVComm* comm,int offset)
+    internal static unsafe void SendShiftedTargetColumn(OVComm* comm,int offset)
     {
         *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + 100;
-        bqs(comm, offset);
+        SendTargetColumn(comm, offset);
         *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + -100;
     }
 
     /// <summary>
-    /// Non-target form of bqr. It reads the base at +20, and mode 1 sends 0x40 instead of 128.
+    /// Non-target form of SendTargetRow. It reads the base at +20, and mode 1 sends 0x40 instead of
+    /// 128.
     /// </summary>
-    internal static unsafe void bqv(OVComm* comm,int offset)
+    internal static unsafe void SendNonTargetRow(OVComm* comm,int offset)
     {
         int code = *(int*)((int)comm + 20) + offset;
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x40);
+            ParallelWrite(*(int*)((int)comm + 4), 0x40);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), (uint)code);
+            ParallelWrite(*(int*)((int)comm + 4), (uint)code);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
         }
         else if (mode == 3)
         {
@@ -336,23 +337,23 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Non-target form of bqs. It reads the base at +24, and mode 1 sends 0x40.
+    /// Non-target form of SendTargetColumn. It reads the base at +24, and mode 1 sends 0x40.
     /// </summary>
-    internal static unsafe void bqw(OVComm* comm,int offset)
+    internal static unsafe void SendNonTargetColumn(OVComm* comm,int offset)
     {
         int code = *(int*)((int)comm + 24) + offset;
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x40);
+            ParallelWrite(*(int*)((int)comm + 4), 0x40);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), (uint)code);
+            ParallelWrite(*(int*)((int)comm + 4), (uint)code);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
         }
         else if (mode == 3)
         {
@@ -363,20 +364,20 @@ internal partial class Module1
     /// <summary>
     /// Sends value as given, with no base added.
     /// </summary>
-    internal static unsafe void bqx(OVComm* comm,int value)
+    internal static unsafe void SendValue(OVComm* comm,int value)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 128u);
+            ParallelWrite(*(int*)((int)comm + 4), 128u);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), ((uint)value));
+            ParallelWrite(*(int*)((int)comm + 4), ((uint)value));
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), ((sbyte)value));
+            SerialWrite(*(int*)((int)comm + 8), ((sbyte)value));
         }
         else if (mode == 3)
         {
@@ -387,40 +388,41 @@ internal partial class Module1
     /// <summary>
     /// Writes 0 on modes 1, 2 and 4. Mode 3 adds no tag, because there is nothing to clear there.
     /// </summary>
-    internal static unsafe void bqy(OVComm* comm)
+    internal static unsafe void SendClear(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), (uint)0);
+            ParallelWrite(*(int*)((int)comm + 4), (uint)0);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), (uint)0);
+            ParallelWrite(*(int*)((int)comm + 4), (uint)0);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), 0);
+            SerialWrite(*(int*)((int)comm + 8), 0);
         }
     }
 
     /// <summary>
-    /// Sends the stored code at +36. Unlike bra, brb and brc, mode 1 sends it too.
+    /// Sends the stored code at +36. Unlike SendStoredCode1, SendStoredCode2 and SendStoredCode4,
+    /// mode 1 sends it too.
     /// </summary>
-    internal static unsafe void bqz(OVComm* comm)
+    internal static unsafe void SendStoredCode3(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 36));
+            ParallelWrite(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 36));
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 36));
+            ParallelWrite(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 36));
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 36))));
+            SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 36))));
         }
         else if (mode == 3)
         {
@@ -431,18 +433,18 @@ internal partial class Module1
     /// <summary>
     /// Sends the stored code at +32. Mode 1 sends nothing.
     /// </summary>
-    internal static unsafe void bra(OVComm* comm)
+    internal static unsafe void SendStoredCode2(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode != 1)
         {
             if (mode == 2)
             {
-                cnw(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 32));
+                ParallelWrite(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 32));
             }
             else if (mode == 4)
             {
-                cob(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 32))));
+                SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 32))));
             }
             else if (mode == 3)
             {
@@ -454,18 +456,18 @@ internal partial class Module1
     /// <summary>
     /// Sends the stored code at +28. Mode 1 sends nothing.
     /// </summary>
-    internal static unsafe void brb(OVComm* comm)
+    internal static unsafe void SendStoredCode1(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode != 1)
         {
             if (mode == 2)
             {
-                cnw(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 28));
+                ParallelWrite(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 28));
             }
             else if (mode == 4)
             {
-                cob(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 28))));
+                SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 28))));
             }
             else if (mode == 3)
             {
@@ -477,18 +479,18 @@ internal partial class Module1
     /// <summary>
     /// Sends the stored code at +40. Mode 1 sends nothing.
     /// </summary>
-    internal static unsafe void brc(OVComm* comm)
+    internal static unsafe void SendStoredCode4(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode != 1)
         {
             if (mode == 2)
             {
-                cnw(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 40));
+                ParallelWrite(*(int*)((int)comm + 4), (uint)*(int*)((int)comm + 40));
             }
             else if (mode == 4)
             {
-                cob(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 40))));
+                SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 40))));
             }
             else if (mode == 3)
             {
@@ -501,18 +503,18 @@ internal partial class Module1
     /// The tag number used in mode 3 differs from the byte written in modes 2 and 4, so the two
     /// must be changed separately. Mode 1 sends nothing.
     /// </summary>
-    internal static unsafe void brd(OVComm* comm)
+    internal static unsafe void SendMarker104(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode != 1)
         {
             if (mode == 2)
             {
-                cnw(*(int*)((int)comm + 4), 0x68);
+                ParallelWrite(*(int*)((int)comm + 4), 0x68);
             }
             else if (mode == 4)
             {
-                cob(*(int*)((int)comm + 8), 0x68);
+                SerialWrite(*(int*)((int)comm + 8), 0x68);
             }
             else if (mode == 3)
             {
@@ -521,18 +523,18 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void bre(OVComm* comm)
+    internal static unsafe void SendMarker105(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode != 1)
         {
             if (mode == 2)
             {
-                cnw(*(int*)((int)comm + 4), 0x69);
+                ParallelWrite(*(int*)((int)comm + 4), 0x69);
             }
             else if (mode == 4)
             {
-                cob(*(int*)((int)comm + 8), 0x69);
+                SerialWrite(*(int*)((int)comm + 8), 0x69);
             }
             else if (mode == 3)
             {
@@ -541,18 +543,18 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void brf(OVComm* comm)
+    internal static unsafe void SendMarker106(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode != 1)
         {
             if (mode == 2)
             {
-                cnw(*(int*)((int)comm + 4), 0x6a);
+                ParallelWrite(*(int*)((int)comm + 4), 0x6a);
             }
             else if (mode == 4)
             {
-                cob(*(int*)((int)comm + 8), 0x6a);
+                SerialWrite(*(int*)((int)comm + 8), 0x6a);
             }
             else if (mode == 3)
             {
@@ -562,22 +564,23 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Here the same number goes out in all four modes, unlike brd, bre and brf.
+    /// Here the same number goes out in all four modes, unlike SendMarker104, SendMarker105 and
+    /// SendMarker106.
     /// </summary>
-    internal static unsafe void brg(OVComm* comm)
+    internal static unsafe void SendMarker107(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x6b);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6b);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), 0x6b);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6b);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), 0x6b);
+            SerialWrite(*(int*)((int)comm + 8), 0x6b);
         }
         else if (mode == 3)
         {
@@ -585,20 +588,20 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void brh(OVComm* comm)
+    internal static unsafe void SendMarker108(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x6c);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6c);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), 0x6c);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6c);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), 0x6c);
+            SerialWrite(*(int*)((int)comm + 8), 0x6c);
         }
         else if (mode == 3)
         {
@@ -606,20 +609,20 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void bri(OVComm* comm)
+    internal static unsafe void SendMarker109(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x6d);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6d);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), 0x6d);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6d);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), 0x6d);
+            SerialWrite(*(int*)((int)comm + 8), 0x6d);
         }
         else if (mode == 3)
         {
@@ -627,20 +630,20 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void brj(OVComm* comm)
+    internal static unsafe void SendMarker110(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x6e);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6e);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), 0x6e);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6e);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), 0x6e);
+            SerialWrite(*(int*)((int)comm + 8), 0x6e);
         }
         else if (mode == 3)
         {
@@ -648,20 +651,20 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void brk(OVComm* comm)
+    internal static unsafe void SendMarker111(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x6f);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6f);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), 0x6f);
+            ParallelWrite(*(int*)((int)comm + 4), 0x6f);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), 0x6f);
+            SerialWrite(*(int*)((int)comm + 8), 0x6f);
         }
         else if (mode == 3)
         {
@@ -669,20 +672,20 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void brl(OVComm* comm)
+    internal static unsafe void SendMarker112(OVComm* comm)
     {
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            cnw(*(int*)((int)comm + 4), 0x70);
+            ParallelWrite(*(int*)((int)comm + 4), 0x70);
         }
         else if (mode == 2)
         {
-            cnw(*(int*)((int)comm + 4), 0x70);
+            ParallelWrite(*(int*)((int)comm + 4), 0x70);
         }
         else if (mode == 4)
         {
-            cob(*(int*)((int)comm + 8), 0x70);
+            SerialWrite(*(int*)((int)comm + 8), 0x70);
         }
         else if (mode == 3)
         {
@@ -693,18 +696,18 @@ internal partial class Module1
     /// <summary>
     /// Always writes through the handle at +8, whatever the mode at +0.
     /// </summary>
-    internal static unsafe void brm(OVComm* comm,int input)
+    internal static unsafe void SendSerialByte(OVComm* comm,int input)
     {
-        cob(*(int*)((int)comm + 8), ((sbyte)input));
+        SerialWrite(*(int*)((int)comm + 8), ((sbyte)input));
     }
 
     /// <summary>
     /// When bit 0 of flags is set, the port is freed, yet its pointer is still returned. The caller
     /// must not use it after that.
     /// </summary>
-    internal static unsafe void* bro(serialib* port,uint flags)
+    internal static unsafe void* SerialRelease(serialib* port,uint flags)
     {
-        cny(port);
+        SerialClose(port);
         if ((flags & 1) != 0)
         {
             delete((void*)port);
@@ -713,121 +716,122 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Sets the target base at +12 that bqr adds to each offset.
+    /// Sets the target base at +12 that SendTargetRow adds to each offset.
     /// </summary>
-    internal static unsafe void brp(OVComm* comm,int newcode)
+    internal static unsafe void SetTargetRowCode(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 12) = newcode;
     }
 
     /// <summary>
-    /// Sets the target base at +16 that bqs adds to each offset.
+    /// Sets the target base at +16 that SendTargetColumn adds to each offset.
     /// </summary>
-    internal static unsafe void brq(OVComm* comm,int newcode)
+    internal static unsafe void SetTargetColumnCode(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 16) = newcode;
     }
 
     /// <summary>
-    /// Sets the non-target base at +20 that bqv uses.
+    /// Sets the non-target base at +20 that SendNonTargetRow uses.
     /// </summary>
-    internal static unsafe void brr(OVComm* comm,int newcode)
+    internal static unsafe void SetNonTargetRowCode(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 20) = newcode;
     }
 
     /// <summary>
-    /// Sets the non-target base at +24 that bqw uses.
+    /// Sets the non-target base at +24 that SendNonTargetColumn uses.
     /// </summary>
-    internal static unsafe void brs(OVComm* comm,int newcode)
+    internal static unsafe void SetNonTargetColumnCode(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 24) = newcode;
     }
 
-    internal static unsafe void brt(OVComm* comm,int newcode)
+    internal static unsafe void SetStoredCode1(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 28) = newcode;
     }
 
-    internal static unsafe void bru(OVComm* comm,int newcode)
+    internal static unsafe void SetStoredCode2(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 32) = newcode;
     }
 
-    internal static unsafe void brv(OVComm* comm,int newcode)
+    internal static unsafe void SetStoredCode3(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 36) = newcode;
     }
 
-    internal static unsafe void brw(OVComm* comm,int newcode)
+    internal static unsafe void SetStoredCode4(OVComm* comm,int newcode)
     {
         *(int*)((int)comm + 40) = newcode;
     }
 
-    internal static unsafe void brx(OVComm* comm,int code,bool isTarget)
+    internal static unsafe void SendRow(OVComm* comm,int code,bool isTarget)
     {
         if (isTarget)
         {
-            bqr(comm, code);
+            SendTargetRow(comm, code);
         }
         else
         {
-            bqv(comm, code);
+            SendNonTargetRow(comm, code);
         }
     }
 
-    internal static unsafe void bry(OVComm* comm,int code,bool isTarget)
+    internal static unsafe void SendColumn(OVComm* comm,int code,bool isTarget)
     {
         if (isTarget)
         {
-            bqs(comm, code);
+            SendTargetColumn(comm, code);
         }
         else
         {
-            bqw(comm, code);
+            SendNonTargetColumn(comm, code);
         }
     }
 
     /// <summary>
-    /// isTarget1 takes priority. isTarget2 alone sends the target code shifted by 100, as bqt does.
+    /// isTarget1 takes priority. isTarget2 alone sends the target code shifted by 100, as
+    /// SendShiftedTargetRow does.
     /// Neither flag sends the non-target code.
     /// </summary>
-    internal static unsafe void brx(OVComm* comm,int code,bool isTarget1,bool isTarget2)
+    internal static unsafe void SendRow(OVComm* comm,int code,bool isTarget1,bool isTarget2)
     {
         if (isTarget1)
         {
-            bqr(comm, code);
+            SendTargetRow(comm, code);
         }
         else if (isTarget2)
         {
             *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + 100;
-            bqr(comm, code);
+            SendTargetRow(comm, code);
             *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + -100;
         }
         else
         {
-            bqv(comm, code);
+            SendNonTargetRow(comm, code);
         }
     }
 
     /// <summary>
-    /// Same priority and 100 shift as the brx overload, using the bases at +16 and +24.
+    /// Same priority and 100 shift as the SendRow overload, using the bases at +16 and +24.
     /// </summary>
-    internal static unsafe void bry(OVComm* comm,int code,bool isTarget1,bool isTarget2)
+    internal static unsafe void SendColumn(OVComm* comm,int code,bool isTarget1,bool isTarget2)
     {
         if (isTarget1)
         {
-            bqs(comm, code);
+            SendTargetColumn(comm, code);
         }
         else if (isTarget2)
         {
             *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + 100;
-            bqs(comm, code);
+            SendTargetColumn(comm, code);
             *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + -100;
         }
         else
         {
-            bqw(comm, code);
+            SendNonTargetColumn(comm, code);
         }
     }
 
@@ -838,7 +842,7 @@ internal partial class Module1
     /// it returns row 1 and column 4 - 3 = 1. Both counts must be at least 1, because entries 0 and
     /// numberOfRows are read without a check.
     /// </summary>
-    internal static unsafe int* brz(OVComm* comm,int numberOfRows,int numberOfColumns,double* VRPNData)
+    internal static unsafe int* PickLowestRowAndColumn(OVComm* comm,int numberOfRows,int numberOfColumns,double* VRPNData)
     {
         // Eight bytes hold the two result ints. The block is not freed here, so the caller keeps
         // it.

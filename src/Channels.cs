@@ -35,7 +35,7 @@ internal partial class Module1
     /// <summary>
     /// Writes the value to the parallel port's data register; the port keeps its low byte.
     /// </summary>
-    internal static unsafe void cnw(int port, uint value)
+    internal static unsafe void ParallelWrite(int port, uint value)
     {
         Out32((short)port, (short)value);
     }
@@ -53,7 +53,7 @@ internal partial class Module1
     /// <summary>
     /// Writes one byte to the serial port (a serialib*). Returns 1, or -1 when it was not written.
     /// </summary>
-    internal static unsafe sbyte cob(int serial, sbyte value)
+    internal static unsafe sbyte SerialWrite(int serial, sbyte value)
     {
         uint written;
         return WriteFile((uint)*(int*)serial, &value, 1, &written, null) && written == 1 ? (sbyte)1 : (sbyte)-1;
@@ -62,7 +62,7 @@ internal partial class Module1
     /// <summary>
     /// The serial port's destructor: closes the device once.
     /// </summary>
-    internal static unsafe void cny(serialib* serial)
+    internal static unsafe void SerialClose(serialib* serial)
     {
         uint handle = (uint)*(int*)serial;
         if (handle != 0xffffffff)

@@ -27,11 +27,11 @@ public unsafe class SoftwareTaggingTests
         string name = NewName();
         ulong before = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         OVComm* comm = Low.Channel(3, name);
-        Module1.brp(comm, 5);
-        Module1.bqr(comm, 1);
-        Module1.bqv(comm, 2);
-        Module1.bqy(comm);
-        Module1.brd(comm);
+        Module1.SetTargetRowCode(comm, 5);
+        Module1.SendTargetRow(comm, 1);
+        Module1.SendNonTargetRow(comm, 2);
+        Module1.SendClear(comm);
+        Module1.SendMarker104(comm);
         ulong after = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
         int queue = Module1.AcquisitionOpen(Low.Text(name));
