@@ -57,7 +57,7 @@ internal partial class Module1
     {
         *(int*)memory = -1;
         *(int*)((int)memory + 4) = int.MinValue;
-        std.eh* name = (std.eh*)((byte*)memory + 8);
+        std.@string* name = (std.@string*)((byte*)memory + 8);
         *(int*)((int)name + 20) = 0xf;
         *(int*)((int)name + 16) = 0;
         *(sbyte*)name = 0;
@@ -887,16 +887,16 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe std.eh* bsb(std.eh* str,std.eh* _Right)
+    internal static unsafe std.@string* StringConstruct(std.@string* str,std.@string* _Right)
     {
         *(int*)((int)str + 20) = 0xf;
         *(int*)((int)str + 16) = 0;
         *(sbyte*)str = 0;
-        buo(str, _Right, 0, 0xffffffff);
+        StringAssign(str, _Right, 0, 0xffffffff);
         return str;
     }
 
-    internal static unsafe std.eh* bsb(std.eh* str)
+    internal static unsafe std.@string* StringConstruct(std.@string* str)
     {
         *(int*)((int)str + 20) = 0xf;
         *(int*)((int)str + 16) = 0;
@@ -907,7 +907,7 @@ internal partial class Module1
     /// <summary>
     /// Counts bytes up to the terminating zero. An empty input gives length 0.
     /// </summary>
-    internal static unsafe std.eh* bsb(std.eh* str,sbyte* _Ptr)
+    internal static unsafe std.@string* StringConstruct(std.@string* str,sbyte* _Ptr)
     {
         *(int*)((int)str + 20) = 0xf;
         *(int*)((int)str + 16) = 0;
@@ -921,29 +921,29 @@ internal partial class Module1
             } while (*end != 0);
         }
         int length = (int)(end - _Ptr);
-        buo(str, _Ptr, (uint)length);
+        StringAssign(str, _Ptr, (uint)length);
         return str;
     }
 
-    internal static unsafe std.eh* cta(std.eh* str,std.eh* _Right)
+    internal static unsafe std.@string* StringCopyConstruct(std.@string* str,std.@string* _Right)
     {
         *(int*)((int)str + 20) = 0xf;
         *(int*)((int)str + 16) = 0;
         *(sbyte*)str = 0;
-        buo(str, _Right);
+        StringAssign(str, _Right);
         return str;
     }
 
-    internal static unsafe std.eh* bsc(std.eh* str,std.eh* _Right)
+    internal static unsafe std.@string* StringSet(std.@string* str,std.@string* _Right)
     {
-        return buo(str, _Right);
+        return StringAssign(str, _Right);
     }
 
     /// <summary>
     /// Capacity at +20 of 16 or more means the data sits on the heap at +0 and must be freed. Below
     /// that it is stored inline. Afterwards the object is empty with inline capacity 15.
     /// </summary>
-    internal static unsafe void bsd(std.eh* str)
+    internal static unsafe void StringDestroy(std.@string* str)
     {
         if (16u <= (uint)*(int*)((int)str + 20))
         {
@@ -954,12 +954,12 @@ internal partial class Module1
         *(sbyte*)str = 0;
     }
 
-    internal static unsafe std.eh* ctb(std.eh* str,std.eh* _Right)
+    internal static unsafe std.@string* StringAssign(std.@string* str,std.@string* _Right)
     {
-        return buo(str, _Right, 0, 0xffffffff);
+        return StringAssign(str, _Right, 0, 0xffffffff);
     }
 
-    internal static unsafe std.eh* bsc(std.eh* str,sbyte* _Ptr)
+    internal static unsafe std.@string* StringSet(std.@string* str,sbyte* _Ptr)
     {
         sbyte* end = _Ptr;
         if (*_Ptr != 0)
@@ -970,15 +970,15 @@ internal partial class Module1
             } while (*end != 0);
         }
         int length = (int)(end - _Ptr);
-        return buo(str, _Ptr, (uint)length);
+        return StringAssign(str, _Ptr, (uint)length);
     }
 
-    internal static unsafe std.eh* bse(std.eh* str,std.eh* _Right)
+    internal static unsafe std.@string* StringAppend(std.@string* str,std.@string* _Right)
     {
-        return bup(str, _Right, 0, 0xffffffff);
+        return StringAppend(str, _Right, 0, 0xffffffff);
     }
 
-    internal static unsafe std.eh* bse(std.eh* str,sbyte* _Ptr)
+    internal static unsafe std.@string* StringAppend(std.@string* str,sbyte* _Ptr)
     {
         sbyte* end = _Ptr;
         if (*_Ptr != 0)
@@ -989,13 +989,13 @@ internal partial class Module1
             } while (*end != 0);
         }
         int length = (int)(end - _Ptr);
-        return bup(str, _Ptr, (uint)length);
+        return StringAppend(str, _Ptr, (uint)length);
     }
 
     /// <summary>
-    /// Picks the heap pointer or the inline buffer by the same capacity-16 rule as bsd.
+    /// Picks the heap pointer or the inline buffer by the same capacity-16 rule as StringDestroy.
     /// </summary>
-    internal static unsafe std.bx* bsh(std.eh* str,std.bx* iterator)
+    internal static unsafe std.string_const_iterator* StringBegin(std.@string* str,std.string_const_iterator* iterator)
     {
         sbyte* data;
         if (16u <= (uint)*(int*)((int)str + 20))
@@ -1010,7 +1010,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe std.aw* bsh(std.eh* str,std.aw* iterator)
+    internal static unsafe std.string_iterator* StringBegin(std.@string* str,std.string_iterator* iterator)
     {
         sbyte* data;
         if (16u <= (uint)*(int*)((int)str + 20))
@@ -1028,7 +1028,7 @@ internal partial class Module1
     /// <summary>
     /// End position = data start + length at +16.
     /// </summary>
-    internal static unsafe std.bx* bsi(std.eh* str,std.bx* iterator)
+    internal static unsafe std.string_const_iterator* StringEnd(std.@string* str,std.string_const_iterator* iterator)
     {
         sbyte* data;
         if (16u <= (uint)*(int*)((int)str + 20))
@@ -1043,7 +1043,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe std.aw* bsi(std.eh* str,std.aw* iterator)
+    internal static unsafe std.string_iterator* StringEnd(std.@string* str,std.string_iterator* iterator)
     {
         sbyte* data;
         if (16u <= (uint)*(int*)((int)str + 20))
@@ -1058,7 +1058,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe uint bsl(std.eh* str)
+    internal static unsafe uint StringSize(std.@string* str)
     {
         return (uint)*(int*)((int)str + 16);
     }
@@ -1066,25 +1066,25 @@ internal partial class Module1
     /// <summary>
     /// A shorter size truncates. A longer one pads with zero bytes.
     /// </summary>
-    internal static unsafe void bsm(std.eh* str,uint _Newsize)
+    internal static unsafe void StringResize(std.@string* str,uint _Newsize)
     {
         uint size = (uint)*(int*)((int)str + 16);
         if (_Newsize <= size)
         {
-            bsf(str, _Newsize, 0xffffffff);
+            StringErase(str, _Newsize, 0xffffffff);
         }
         else
         {
-            bup(str, _Newsize - size, (sbyte)0);
+            StringAppend(str, _Newsize - size, (sbyte)0);
         }
     }
 
-    internal static unsafe bool bsn(std.eh* str)
+    internal static unsafe bool StringEmpty(std.@string* str)
     {
         return 0 == *(int*)((int)str + 16);
     }
 
-    internal static unsafe int bsp(std.eh* str,std.eh* _Right)
+    internal static unsafe int StringCompare(std.@string* str,std.@string* _Right)
     {
         sbyte* _Ptr;
         uint _Count = (uint)*(int*)((int)_Right + 16);
@@ -1096,10 +1096,10 @@ internal partial class Module1
         {
             _Ptr = (sbyte*)_Right;
         }
-        return bsp(str, 0u, (uint)*(int*)((int)str + 16), _Ptr, _Count);
+        return StringCompare(str, 0u, (uint)*(int*)((int)str + 16), _Ptr, _Count);
     }
 
-    internal static unsafe int bsp(std.eh* str,sbyte* _Ptr)
+    internal static unsafe int StringCompare(std.@string* str,sbyte* _Ptr)
     {
         sbyte* end = _Ptr;
         if (*_Ptr != 0)
@@ -1110,22 +1110,22 @@ internal partial class Module1
             } while (*end != 0);
         }
         int length = (int)(end - _Ptr);
-        return bsp(str, 0u, (uint)*(int*)((int)str + 16), _Ptr, (uint)length);
+        return StringCompare(str, 0u, (uint)*(int*)((int)str + 16), _Ptr, (uint)length);
     }
 
     /// <summary>
     /// Two-byte variant. The inline capacity is 7, so the heap is used from capacity 8.
     /// </summary>
-    internal static unsafe std.es* bsq(std.es* str,std.es* _Right)
+    internal static unsafe std.wstring* WstringConstruct(std.wstring* str,std.wstring* _Right)
     {
         *(int*)((int)str + 20) = 7;
         *(int*)((int)str + 16) = 0;
         *(short*)str = 0;
-        bva(str, _Right, 0, 0xffffffff);
+        WstringAssign(str, _Right, 0, 0xffffffff);
         return str;
     }
 
-    internal static unsafe void bsr(std.es* str)
+    internal static unsafe void WstringDestroy(std.wstring* str)
     {
         if (8u <= (uint)*(int*)((int)str + 20))
         {
@@ -1136,28 +1136,28 @@ internal partial class Module1
         *(short*)str = 0;
     }
 
-    internal static unsafe uint bss(std.es* str)
+    internal static unsafe uint WstringSize(std.wstring* str)
     {
         return (uint)*(int*)((int)str + 16);
     }
 
-    internal static unsafe sbyte* bsv(std.aw* iterator)
+    internal static unsafe sbyte* IteratorDereference(std.string_iterator* iterator)
     {
         return (sbyte*)*(int*)iterator;
     }
 
-    internal static unsafe std.aw* bsw(std.aw* iterator)
+    internal static unsafe std.string_iterator* IteratorIncrement(std.string_iterator* iterator)
     {
         *(int*)iterator = *(int*)iterator + 1;
         return iterator;
     }
 
-    internal static unsafe bool bsx(std.aw* iterator,std.aw* _Right)
+    internal static unsafe bool IteratorEquals(std.string_iterator* iterator,std.string_iterator* _Right)
     {
         return *(int*)iterator == *(int*)_Right;
     }
 
-    internal static unsafe bool bsy(std.aw* iterator,std.aw* _Right)
+    internal static unsafe bool IteratorNotEquals(std.string_iterator* iterator,std.string_iterator* _Right)
     {
         return *(int*)iterator != *(int*)_Right;
     }

@@ -1,6 +1,6 @@
 internal partial class Module1
 {
-    // The map is a list of entries from csd: the next entry +0, the name (std.eh) +4 and the
+    // The map is a list of entries from csd: the next entry +0, the name (std.@string) +4 and the
     // ref_count_ptr +28.
 
     /// <summary>
@@ -10,7 +10,7 @@ internal partial class Module1
     {
         for (int entry = *(int*)map; entry != 0; entry = *(int*)entry)
         {
-            if (bsp((std.eh*)(entry + 4), name) == 0)
+            if (StringCompare((std.@string*)(entry + 4), name) == 0)
             {
                 return (boost.interprocess.ipcdetail.ref_count_ptr*)(entry + 28);
             }
@@ -28,7 +28,7 @@ internal partial class Module1
         if (stored == null)
         {
             int entry = (int)csd(36u);
-            bsb((std.eh*)(entry + 4), name);
+            StringConstruct((std.@string*)(entry + 4), name);
             *(long*)(entry + 28) = *(long*)@ref;
             *(int*)entry = *(int*)map;
             *(int*)map = entry;
@@ -45,10 +45,10 @@ internal partial class Module1
         for (int* link = (int*)map; *link != 0; link = (int*)*link)
         {
             int entry = *link;
-            if (bsp((std.eh*)(entry + 4), name) == 0)
+            if (StringCompare((std.@string*)(entry + 4), name) == 0)
             {
                 *link = *(int*)entry;
-                bsd((std.eh*)(entry + 4));
+                StringDestroy((std.@string*)(entry + 4));
                 delete(entry);
                 return true;
             }
@@ -65,7 +65,7 @@ internal partial class Module1
         {
             int entry = *(int*)map;
             *(int*)map = *(int*)entry;
-            bsd((std.eh*)(entry + 4));
+            StringDestroy((std.@string*)(entry + 4));
             delete(entry);
         }
     }

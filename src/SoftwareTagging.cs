@@ -18,12 +18,12 @@ internal partial class Module1
     /// The path of the named shared memory, in the temporary folder that both sides find. The
     /// string comes from csd; the caller frees it.
     /// </summary>
-    internal static unsafe std.eh* SharedMemoryPath(sbyte* name)
+    internal static unsafe std.@string* SharedMemoryPath(sbyte* name)
     {
         sbyte* folder = stackalloc sbyte[260];
         GetTempPathA(260, folder);
-        std.eh* path = bsb((std.eh*)csd(24u), folder);
-        bse(path, name);
+        std.@string* path = StringConstruct((std.@string*)csd(24u), folder);
+        StringAppend(path, name);
         return path;
     }
 
@@ -38,15 +38,15 @@ internal partial class Module1
     {
         int queue = (int)csd(52u);
         boost.interprocess.shared_memory_object* memory = boy((boost.interprocess.shared_memory_object*)queue);
-        bsc((std.eh*)(queue + 8), name);
-        std.eh* path = SharedMemoryPath(name);
-        std.aw start;
-        uint file = CreateFileA(bsv(bsh(path, &start)), GENERIC_READ | GENERIC_WRITE, FILE_SHARE_READ | FILE_SHARE_WRITE, null, create ? CREATE_ALWAYS : OPEN_EXISTING, 0, null);
-        bsd(path);
+        StringSet((std.@string*)(queue + 8), name);
+        std.@string* path = SharedMemoryPath(name);
+        std.string_iterator start;
+        uint file = CreateFileA(IteratorDereference(StringBegin(path, &start)), GENERIC_READ | GENERIC_WRITE, FILE_SHARE_READ | FILE_SHARE_WRITE, null, create ? CREATE_ALWAYS : OPEN_EXISTING, 0, null);
+        StringDestroy(path);
         delete((void*)path);
         if (file == 0xffffffff)
         {
-            bsd((std.eh*)(queue + 8));
+            StringDestroy((std.@string*)(queue + 8));
             delete(queue);
             return 0;
         }
@@ -84,7 +84,7 @@ internal partial class Module1
     internal static unsafe void MessageQueueClose(int queue)
     {
         bpt((boost.interprocess.mapped_region*)(queue + 32));
-        bsd((std.eh*)(queue + 8));
+        StringDestroy((std.@string*)(queue + 8));
         delete(queue);
     }
 
@@ -139,10 +139,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe bool bpe(sbyte* name)
     {
-        std.eh* path = SharedMemoryPath(name);
-        std.aw start;
-        bool removed = DeleteFileA(bsv(bsh(path, &start)));
-        bsd(path);
+        std.@string* path = SharedMemoryPath(name);
+        std.string_iterator start;
+        bool removed = DeleteFileA(IteratorDereference(StringBegin(path, &start)));
+        StringDestroy(path);
         delete((void*)path);
         return removed;
     }

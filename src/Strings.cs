@@ -37,7 +37,7 @@ internal partial class Module1
     /// <summary>
     /// Sets the size and writes the terminating zero.
     /// </summary>
-    static unsafe void StringResize(void* str, uint size, int charSize)
+    static unsafe void StringSetSize(void* str, uint size, int charSize)
     {
         *(int*)((int)str + 16) = (int)size;
         byte* end = StringData(str, charSize) + size * (uint)charSize;
@@ -54,7 +54,7 @@ internal partial class Module1
     {
         StringReserve(str, count, charSize);
         Buffer.MemoryCopy(text, StringData(str, charSize), count * (uint)charSize, count * (uint)charSize);
-        StringResize(str, count, charSize);
+        StringSetSize(str, count, charSize);
         return str;
     }
 
@@ -71,34 +71,29 @@ internal partial class Module1
         return Math.Min(count, size - pos);
     }
 
-    internal static unsafe std.eh* buo(std.eh* str, std.eh* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.@string* StringAssign(std.@string* str, std.@string* _Right, uint _Roff, uint _Count)
     {
         _Count = StringRange(_Right, _Roff, _Count);
-        return (std.eh*)StringAssign(str, StringData(_Right, 1) + _Roff, _Count, 1);
+        return (std.@string*)StringAssign(str, StringData(_Right, 1) + _Roff, _Count, 1);
     }
 
-    internal static unsafe std.eh* buo(std.eh* str, sbyte* _Ptr, uint _Count)
+    internal static unsafe std.@string* StringAssign(std.@string* str, sbyte* _Ptr, uint _Count)
     {
-        return (std.eh*)StringAssign(str, (byte*)_Ptr, _Count, 1);
+        return (std.@string*)StringAssign(str, (byte*)_Ptr, _Count, 1);
     }
 
-    internal static unsafe std.eh* buo(std.eh* str, std.eh* _Right)
-    {
-        return buo(str, _Right, 0, 0xffffffff);
-    }
-
-    internal static unsafe std.eh* bup(std.eh* str, std.eh* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.@string* StringAppend(std.@string* str, std.@string* _Right, uint _Roff, uint _Count)
     {
         _Count = StringRange(_Right, _Roff, _Count);
-        return bup(str, (sbyte*)StringData(_Right, 1) + _Roff, _Count);
+        return StringAppend(str, (sbyte*)StringData(_Right, 1) + _Roff, _Count);
     }
 
     /// <summary>
     /// Appends count bytes from _Ptr. A _Ptr inside the string is followed when the text moves.
     /// </summary>
-    internal static unsafe std.eh* bup(std.eh* str, sbyte* _Ptr, uint _Count)
+    internal static unsafe std.@string* StringAppend(std.@string* str, sbyte* _Ptr, uint _Count)
     {
-        uint size = bsl(str);
+        uint size = StringSize(str);
         long inside = (byte*)_Ptr - StringData(str, 1);
         StringReserve(str, size + _Count, 1);
         if (inside >= 0 && inside <= size)
@@ -106,36 +101,36 @@ internal partial class Module1
             _Ptr = (sbyte*)StringData(str, 1) + inside;
         }
         Buffer.MemoryCopy(_Ptr, StringData(str, 1) + size, _Count, _Count);
-        StringResize(str, size + _Count, 1);
+        StringSetSize(str, size + _Count, 1);
         return str;
     }
 
-    internal static unsafe std.eh* bup(std.eh* str, uint _Count, sbyte _Ch)
+    internal static unsafe std.@string* StringAppend(std.@string* str, uint _Count, sbyte _Ch)
     {
-        uint size = bsl(str);
+        uint size = StringSize(str);
         StringReserve(str, size + _Count, 1);
         new Span<byte>(StringData(str, 1) + size, (int)_Count).Fill((byte)_Ch);
-        StringResize(str, size + _Count, 1);
+        StringSetSize(str, size + _Count, 1);
         return str;
     }
 
     /// <summary>
     /// Erases count bytes from pos, at most the rest.
     /// </summary>
-    internal static unsafe std.eh* bsf(std.eh* str, uint _Off, uint _Count)
+    internal static unsafe std.@string* StringErase(std.@string* str, uint _Off, uint _Count)
     {
         _Count = StringRange(str, _Off, _Count);
-        uint size = bsl(str);
+        uint size = StringSize(str);
         byte* data = StringData(str, 1);
         Buffer.MemoryCopy(data + _Off + _Count, data + _Off, size - _Off - _Count, size - _Off - _Count);
-        StringResize(str, size - _Count, 1);
+        StringSetSize(str, size - _Count, 1);
         return str;
     }
 
     /// <summary>
     /// Compares up to _N0 bytes from _Off with _Count bytes at _Ptr, as unsigned bytes, then by length.
     /// </summary>
-    internal static unsafe int bsp(std.eh* str, uint _Off, uint _N0, sbyte* _Ptr, uint _Count)
+    internal static unsafe int StringCompare(std.@string* str, uint _Off, uint _N0, sbyte* _Ptr, uint _Count)
     {
         _N0 = StringRange(str, _Off, _N0);
         int common = (int)Math.Min(_N0, _Count);
@@ -143,9 +138,9 @@ internal partial class Module1
         return result != 0 ? result : _N0.CompareTo(_Count);
     }
 
-    internal static unsafe std.es* bva(std.es* str, std.es* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.wstring* WstringAssign(std.wstring* str, std.wstring* _Right, uint _Roff, uint _Count)
     {
         _Count = StringRange(_Right, _Roff, _Count);
-        return (std.es*)StringAssign(str, StringData(_Right, 2) + _Roff * 2, _Count, 2);
+        return (std.wstring*)StringAssign(str, StringData(_Right, 2) + _Roff * 2, _Count, 2);
     }
 }

@@ -15,11 +15,11 @@ using System.Runtime.InteropServices;
 
 namespace std
 {
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct aw { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct bx { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct string_iterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct string_const_iterator { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct cd { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct eh { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct es { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct @string { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct wstring { }
 
     /// <summary>
     /// Stream buffer: +4 eback, +8 gptr, +12 egptr, +16 pbase, +20 pptr, +24 epptr.
@@ -92,7 +92,7 @@ namespace boost.interprocess
     internal enum mode_t { read_only = unchecked((int)0x80000000), read_write = unchecked((int)0xc0000000) }
 
     /// <summary>
-    /// Handle +0, mode +4, name (std.eh) +8.
+    /// Handle +0, mode +4, name (std.@string) +8.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct shared_memory_object { }
     [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct mapped_region { }

@@ -18,15 +18,15 @@ internal static unsafe class Low
         return (sbyte*)block;
     }
 
-    internal static std.eh* Str(string text)
+    internal static std.@string* Str(string text)
     {
-        return Module1.bsb((std.eh*)Module1.csd(24u), Text(text));
+        return Module1.StringConstruct((std.@string*)Module1.csd(24u), Text(text));
     }
 
-    internal static string Read(std.eh* str)
+    internal static string Read(std.@string* str)
     {
-        std.aw begin;
-        return new string(Module1.bsv(Module1.bsh(str, &begin)), 0, (int)Module1.bsl(str));
+        std.string_iterator begin;
+        return new string(Module1.IteratorDereference(Module1.StringBegin(str, &begin)), 0, (int)Module1.StringSize(str));
     }
 
     internal static OVComm* Channel(int mode, string name = null)

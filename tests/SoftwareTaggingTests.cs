@@ -93,7 +93,7 @@ public unsafe class SoftwareTaggingTests
         string name = NewName();
         int queue = Module1.MessageQueueOpen(Low.Text(name), true);
         Assert.Equal(-1, *(int*)queue);
-        Assert.Equal(name, Low.Read((std.eh*)(queue + 8)));
+        Assert.Equal(name, Low.Read((std.@string*)(queue + 8)));
         mapped_region* region = (mapped_region*)(queue + 32);
         void* view = Module1.bpv(region);
         Assert.True(view != null && view == Module1.bpw(region));
