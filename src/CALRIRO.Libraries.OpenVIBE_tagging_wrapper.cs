@@ -53,7 +53,7 @@ internal partial class Module1
     /// Starts with no handle, where -1 is the invalid-handle value, and mode int.MinValue. The name
     /// at +8 starts empty with inline capacity 15.
     /// </summary>
-    internal static unsafe boost.interprocess.shared_memory_object* boy(boost.interprocess.shared_memory_object* memory)
+    internal static unsafe boost.interprocess.shared_memory_object* SharedMemoryConstruct(boost.interprocess.shared_memory_object* memory)
     {
         *(int*)memory = -1;
         *(int*)((int)memory + 4) = int.MinValue;
@@ -64,7 +64,7 @@ internal partial class Module1
         return memory;
     }
 
-    internal static unsafe void bpg(boost.interprocess.shared_memory_object* memory)
+    internal static unsafe void SharedMemoryClose(boost.interprocess.shared_memory_object* memory)
     {
         uint handle = (uint)*(int*)memory;
         // The handle is reset to -1 after closing, so a second call closes nothing.
@@ -75,7 +75,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void bpi(boost.interprocess.ipcdetail.spin_mutex* mutex)
+    internal static unsafe void SpinMutexDestroy(boost.interprocess.ipcdetail.spin_mutex* mutex)
     {
     }
 
@@ -109,7 +109,7 @@ internal partial class Module1
     /// The view is unmapped from the page boundary. That boundary is the user address at +0 minus
     /// the page offset at +8. Both fields are reset, so a repeat call does nothing.
     /// </summary>
-    internal static unsafe void bpt(boost.interprocess.mapped_region* region)
+    internal static unsafe void MappedRegionClose(boost.interprocess.mapped_region* region)
     {
         uint handle;
         uint baseAddress = (uint)*(int*)region;
@@ -126,12 +126,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe uint bpu(boost.interprocess.mapped_region* region)
+    internal static unsafe uint MappedRegionSize(boost.interprocess.mapped_region* region)
     {
         return (uint)*(int*)((int)region + 4);
     }
 
-    internal static unsafe void* bpv(boost.interprocess.mapped_region* region)
+    internal static unsafe void* MappedRegionAddress(boost.interprocess.mapped_region* region)
     {
         return (void*)*(int*)region;
     }
@@ -139,7 +139,7 @@ internal partial class Module1
     /// <summary>
     /// Returns the start of the mapping, page offset included, not the address handed to users.
     /// </summary>
-    internal static unsafe void* bpw(boost.interprocess.mapped_region* region)
+    internal static unsafe void* MappedRegionPageStart(boost.interprocess.mapped_region* region)
     {
         return (void*)(*(int*)region - *(int*)((int)region + 8));
     }
@@ -147,7 +147,7 @@ internal partial class Module1
     /// <summary>
     /// Layout: address +0, size +4, page offset +8, mode +12, handle +16 (-1 means none).
     /// </summary>
-    internal static unsafe boost.interprocess.mapped_region* bpz(boost.interprocess.mapped_region* region)
+    internal static unsafe boost.interprocess.mapped_region* MappedRegionConstruct(boost.interprocess.mapped_region* region)
     {
         *(int*)region = 0;
         *(int*)((int)region + 4) = 0;
@@ -157,7 +157,7 @@ internal partial class Module1
         return region;
     }
 
-    internal static unsafe void bqa(boost.interprocess.mapped_region* region)
+    internal static unsafe void MappedRegionDestroy(boost.interprocess.mapped_region* region)
     {
         uint handle;
         uint baseAddress = (uint)*(int*)region;
@@ -178,7 +178,7 @@ internal partial class Module1
     /// All five fields are swapped, so each object keeps a consistent address, offset and handle
     /// set.
     /// </summary>
-    internal static unsafe void bqc(boost.interprocess.mapped_region* region,boost.interprocess.mapped_region* other)
+    internal static unsafe void MappedRegionSwap(boost.interprocess.mapped_region* region,boost.interprocess.mapped_region* other)
     {
         void* address = (void*)*(int*)region;
         *(int*)region = *(int*)other;
@@ -200,41 +200,41 @@ internal partial class Module1
     /// <summary>
     /// Reinterprets the mutex as a spin_mutex, so the two must share one layout.
     /// </summary>
-    internal static unsafe boost.interprocess.ipcdetail.spin_mutex* bqd(boost.interprocess.interprocess_mutex* mutex)
+    internal static unsafe boost.interprocess.ipcdetail.spin_mutex* MutexInternal(boost.interprocess.interprocess_mutex* mutex)
     {
         return (boost.interprocess.ipcdetail.spin_mutex*)mutex;
     }
 
-    internal static unsafe void bqf(boost.interprocess.interprocess_mutex* mutex)
+    internal static unsafe void MutexDestroy(boost.interprocess.interprocess_mutex* mutex)
     {
     }
 
-    internal static unsafe void bqg(boost.interprocess.interprocess_mutex* mutex)
+    internal static unsafe void MutexUnlock(boost.interprocess.interprocess_mutex* mutex)
     {
-        bpj((boost.interprocess.ipcdetail.spin_mutex*)mutex);
+        SpinMutexUnlock((boost.interprocess.ipcdetail.spin_mutex*)mutex);
     }
 
-    internal static unsafe void bqj(boost.interprocess.ipcdetail.spin_condition* condition)
-    {
-    }
-
-    internal static unsafe void bqk(boost.interprocess.ipcdetail.spin_condition* condition)
-    {
-        bql(condition, 1);
-    }
-
-    internal static unsafe void bqn(boost.interprocess.interprocess_condition* condition)
+    internal static unsafe void SpinConditionDestroy(boost.interprocess.ipcdetail.spin_condition* condition)
     {
     }
 
-    internal static unsafe void bqo(boost.interprocess.interprocess_condition* condition)
+    internal static unsafe void SpinConditionNotifyOne(boost.interprocess.ipcdetail.spin_condition* condition)
     {
-        bql((boost.interprocess.ipcdetail.spin_condition*)condition, 1);
+        SpinConditionNotify(condition, 1);
+    }
+
+    internal static unsafe void ConditionDestroy(boost.interprocess.interprocess_condition* condition)
+    {
+    }
+
+    internal static unsafe void ConditionNotifyOne(boost.interprocess.interprocess_condition* condition)
+    {
+        SpinConditionNotify((boost.interprocess.ipcdetail.spin_condition*)condition, 1);
     }
 
     internal static unsafe void ST_Clear(sbyte* qname)
     {
-        bpe(qname);
+        SharedMemoryRemove(qname);
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ internal partial class Module1
     internal static unsafe int MessageQueueOpen(sbyte* name, bool create)
     {
         int queue = (int)csd(52u);
-        boost.interprocess.shared_memory_object* memory = boy((boost.interprocess.shared_memory_object*)queue);
+        boost.interprocess.shared_memory_object* memory = SharedMemoryConstruct((boost.interprocess.shared_memory_object*)queue);
         StringSet((std.@string*)(queue + 8), name);
         std.@string* path = SharedMemoryPath(name);
         std.string_iterator start;
@@ -62,16 +62,16 @@ internal partial class Module1
         {
             SetFilePointerEx(file, 0, &size, FILE_END);
         }
-        boost.interprocess.mapped_region* region = bpz((boost.interprocess.mapped_region*)(queue + 32));
+        boost.interprocess.mapped_region* region = MappedRegionConstruct((boost.interprocess.mapped_region*)(queue + 32));
         uint mapping = CreateFileMappingA(file, null, PAGE_READWRITE, 0, (uint)size, null);
         *(int*)region = (int)MapViewOfFileEx(mapping, FILE_MAP_WRITE, 0, 0, (uint)size, null);
         *(int*)((int)region + 4) = (int)size;
         *(int*)((int)region + 12) = (int)boost.interprocess.mode_t.read_write;
         *(int*)((int)region + 16) = (int)mapping;
-        bpg(memory);
+        SharedMemoryClose(memory);
         if (create)
         {
-            int data = (int)bpv(region);
+            int data = (int)MappedRegionAddress(region);
             *(int*)(data + 16) = QueueMessages;
             *(int*)(data + 20) = QueueMessageSize;
         }
@@ -83,7 +83,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void MessageQueueClose(int queue)
     {
-        bpt((boost.interprocess.mapped_region*)(queue + 32));
+        MappedRegionClose((boost.interprocess.mapped_region*)(queue + 32));
         StringDestroy((std.@string*)(queue + 8));
         delete(queue);
     }
@@ -94,9 +94,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe bool MessageQueueSend(int queue, void* message)
     {
-        int data = (int)bpv((boost.interprocess.mapped_region*)(queue + 32));
+        int data = (int)MappedRegionAddress((boost.interprocess.mapped_region*)(queue + 32));
         boost.interprocess.interprocess_mutex* mutex = (boost.interprocess.interprocess_mutex*)data;
-        SpinMutexLock(bqd(mutex));
+        SpinMutexLock(MutexInternal(mutex));
         int count = *(int*)(data + 24);
         int capacity = *(int*)(data + 16);
         int size = *(int*)(data + 20);
@@ -107,10 +107,10 @@ internal partial class Module1
             Buffer.MemoryCopy(message, (void*)(data + 32 + slot * size), size, size);
             *(int*)(data + 24) = count + 1;
         }
-        bqg(mutex);
+        MutexUnlock(mutex);
         if (sent)
         {
-            bqo((boost.interprocess.interprocess_condition*)(data + 4));
+            ConditionNotifyOne((boost.interprocess.interprocess_condition*)(data + 4));
         }
         return sent;
     }
@@ -137,7 +137,7 @@ internal partial class Module1
     /// <summary>
     /// Removes the named queue's shared memory. True when it was there.
     /// </summary>
-    internal static unsafe bool bpe(sbyte* name)
+    internal static unsafe bool SharedMemoryRemove(sbyte* name)
     {
         std.@string* path = SharedMemoryPath(name);
         std.string_iterator start;
@@ -155,7 +155,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void bpj(boost.interprocess.ipcdetail.spin_mutex* mutex)
+    internal static unsafe void SpinMutexUnlock(boost.interprocess.ipcdetail.spin_mutex* mutex)
     {
         Interlocked.Exchange(ref *(int*)mutex, 0);
     }
@@ -164,12 +164,12 @@ internal partial class Module1
     /// Notify: with no waiters, nothing happens. Otherwise the command is posted once the last one
     /// was taken, and the enter mutex stays locked until the last waiter it wakes unlocks it.
     /// </summary>
-    internal static unsafe void bql(boost.interprocess.ipcdetail.spin_condition* condition, int command)
+    internal static unsafe void SpinConditionNotify(boost.interprocess.ipcdetail.spin_condition* condition, int command)
     {
         SpinMutexLock((boost.interprocess.ipcdetail.spin_mutex*)condition);
         if (Volatile.Read(ref *(int*)((int)condition + 8)) == 0)
         {
-            bpj((boost.interprocess.ipcdetail.spin_mutex*)condition);
+            SpinMutexUnlock((boost.interprocess.ipcdetail.spin_mutex*)condition);
             return;
         }
         while (Interlocked.CompareExchange(ref *(int*)((int)condition + 4), command, 0) != 0)

@@ -15,9 +15,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe bool AcquisitionReceive(int queue, ulong* code, ulong* time)
     {
-        int data = (int)bpv((boost.interprocess.mapped_region*)(queue + 32));
+        int data = (int)MappedRegionAddress((boost.interprocess.mapped_region*)(queue + 32));
         boost.interprocess.interprocess_mutex* mutex = (boost.interprocess.interprocess_mutex*)data;
-        SpinMutexLock(bqd(mutex));
+        SpinMutexLock(MutexInternal(mutex));
         int count = *(int*)(data + 24);
         if (count > 0)
         {
@@ -28,7 +28,7 @@ internal partial class Module1
             *(int*)(data + 28) = (oldest + 1) % *(int*)(data + 16);
             *(int*)(data + 24) = count - 1;
         }
-        bqg(mutex);
+        MutexUnlock(mutex);
         return count > 0;
     }
 }

@@ -83,7 +83,7 @@ public unsafe class SoftwareTaggingTests
 
         Module1.ST_Clear(Low.Text(name));
         Assert.Equal(0, Module1.AcquisitionOpen(Low.Text(name)));
-        Assert.False(Module1.bpe(Low.Text(name)));
+        Assert.False(Module1.SharedMemoryRemove(Low.Text(name)));
         Module1.ST_Clear(Low.Text(NewName()));
     }
 
@@ -95,41 +95,41 @@ public unsafe class SoftwareTaggingTests
         Assert.Equal(-1, *(int*)queue);
         Assert.Equal(name, Low.Read((std.@string*)(queue + 8)));
         mapped_region* region = (mapped_region*)(queue + 32);
-        void* view = Module1.bpv(region);
-        Assert.True(view != null && view == Module1.bpw(region));
-        Assert.Equal((uint)(32 + Module1.QueueMessages * Module1.QueueMessageSize), Module1.bpu(region));
+        void* view = Module1.MappedRegionAddress(region);
+        Assert.True(view != null && view == Module1.MappedRegionPageStart(region));
+        Assert.Equal((uint)(32 + Module1.QueueMessages * Module1.QueueMessageSize), Module1.MappedRegionSize(region));
 
-        mapped_region* other = Module1.bpz((mapped_region*)Module1.csd(20u));
-        Module1.bqc(other, region);
-        Assert.True(Module1.bpv(region) == null);
+        mapped_region* other = Module1.MappedRegionConstruct((mapped_region*)Module1.csd(20u));
+        Module1.MappedRegionSwap(other, region);
+        Assert.True(Module1.MappedRegionAddress(region) == null);
         Assert.Equal(-1, *(int*)((int)region + 16));
-        Assert.True(Module1.bpv(other) == view);
+        Assert.True(Module1.MappedRegionAddress(other) == view);
         Assert.Equal((int)mode_t.read_write, *(int*)((int)other + 12));
         Assert.NotEqual(-1, *(int*)((int)other + 16));
 
-        Module1.bpt(other);
-        Assert.True(Module1.bpv(other) == null);
+        Module1.MappedRegionClose(other);
+        Assert.True(Module1.MappedRegionAddress(other) == null);
         Assert.Equal(-1, *(int*)((int)other + 16));
-        Module1.bpt(other);
-        Module1.bqa(region);
+        Module1.MappedRegionClose(other);
+        Module1.MappedRegionDestroy(region);
         Module1.MessageQueueClose(queue);
-        Assert.True(Module1.bpe(Low.Text(name)));
+        Assert.True(Module1.SharedMemoryRemove(Low.Text(name)));
     }
 
     [Fact]
     public void NotifyPostsTheCommandOnlyWhenSomeoneWaitsAndUnlockFreesTheMutex()
     {
         int condition = (int)Module1.csd(12u);
-        Module1.bqk((spin_condition*)condition);
+        Module1.SpinConditionNotifyOne((spin_condition*)condition);
         Assert.Equal(0, *(int*)condition);
         Assert.Equal(0, *(int*)(condition + 4));
 
         *(int*)(condition + 8) = 1;
-        Module1.bqo((interprocess_condition*)condition);
+        Module1.ConditionNotifyOne((interprocess_condition*)condition);
         Assert.Equal(1, *(int*)(condition + 4));
         Assert.Equal(1, *(int*)condition);
 
-        Module1.bqg((interprocess_mutex*)condition);
+        Module1.MutexUnlock((interprocess_mutex*)condition);
         Assert.Equal(0, *(int*)condition);
     }
 }
