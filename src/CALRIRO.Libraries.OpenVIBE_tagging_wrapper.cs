@@ -1,10 +1,10 @@
 internal partial class Module1
 {
     /// <summary>
-    /// The finally releases the block only when bnz throws. A null address and a normal return both
-    /// set destroyed, so neither reaches delete.
+    /// The finally releases the block only when SingletonMapDestroy throws. A null address and a
+    /// normal return both set destroyed, so neither reaches delete.
     /// </summary>
-    internal static unsafe void bom(void* addr)
+    internal static unsafe void SingletonMapDelete(void* addr)
     {
         boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map = (boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map*)addr;
         bool destroyed = false;
@@ -16,7 +16,7 @@ internal partial class Module1
             }
             else
             {
-                bnz((boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map*)addr);
+                SingletonMapDestroy((boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map*)addr);
                 destroyed = true;
             }
         }
@@ -29,24 +29,24 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe boost.interprocess.ipcdetail.intermodule_singleton_helpers.fi.unlink_map_logic* bon(boost.interprocess.ipcdetail.intermodule_singleton_helpers.fi.unlink_map_logic* logic,boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map)
+    internal static unsafe boost.interprocess.ipcdetail.intermodule_singleton_helpers.thread_safe_global_map_dependant.unlink_map_logic* UnlinkMapLogicConstruct(boost.interprocess.ipcdetail.intermodule_singleton_helpers.thread_safe_global_map_dependant.unlink_map_logic* logic,boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map)
     {
         return logic;
     }
 
-    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* boo(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map,sbyte* name)
+    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* SingletonMapFind(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map,sbyte* name)
     {
-        return bob(map, name);
+        return NamedEntryFind(map, name);
     }
 
-    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* bop(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map,sbyte* name,boost.interprocess.ipcdetail.ref_count_ptr* @ref)
+    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* SingletonMapInsert(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map,sbyte* name,boost.interprocess.ipcdetail.ref_count_ptr* @ref)
     {
-        return boc(map, name, @ref);
+        return NamedEntryInsert(map, name, @ref);
     }
 
-    internal static unsafe bool boq(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map,sbyte* name)
+    internal static unsafe bool SingletonMapErase(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map,sbyte* name)
     {
-        return bod(map, name);
+        return NamedEntryErase(map, name);
     }
 
     /// <summary>

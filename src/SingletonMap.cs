@@ -6,7 +6,7 @@ internal partial class Module1
     /// <summary>
     /// The named entry's ref_count_ptr, or null when the name is absent.
     /// </summary>
-    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* bob(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map, sbyte* name)
+    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* NamedEntryFind(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map, sbyte* name)
     {
         for (int entry = *(int*)map; entry != 0; entry = *(int*)entry)
         {
@@ -22,9 +22,9 @@ internal partial class Module1
     /// Stores a copy of @ref under the name and returns the stored one. A name already there keeps
     /// its entry, which is returned.
     /// </summary>
-    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* boc(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map, sbyte* name, boost.interprocess.ipcdetail.ref_count_ptr* @ref)
+    internal static unsafe boost.interprocess.ipcdetail.ref_count_ptr* NamedEntryInsert(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map, sbyte* name, boost.interprocess.ipcdetail.ref_count_ptr* @ref)
     {
-        boost.interprocess.ipcdetail.ref_count_ptr* stored = bob(map, name);
+        boost.interprocess.ipcdetail.ref_count_ptr* stored = NamedEntryFind(map, name);
         if (stored == null)
         {
             int entry = (int)csd(36u);
@@ -40,7 +40,7 @@ internal partial class Module1
     /// <summary>
     /// Erases the named entry. True when the name was there.
     /// </summary>
-    internal static unsafe bool bod(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map, sbyte* name)
+    internal static unsafe bool NamedEntryErase(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map, sbyte* name)
     {
         for (int* link = (int*)map; *link != 0; link = (int*)*link)
         {
@@ -59,7 +59,7 @@ internal partial class Module1
     /// <summary>
     /// Frees every entry, leaving the empty map.
     /// </summary>
-    internal static unsafe void bnz(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map)
+    internal static unsafe void SingletonMapDestroy(boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map* map)
     {
         while (*(int*)map != 0)
         {

@@ -126,7 +126,7 @@ namespace boost.interprocess.ipcdetail.intermodule_singleton_helpers
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct windows_semaphore_based_map { }
 }
 
-namespace boost.interprocess.ipcdetail.intermodule_singleton_helpers.fi
+namespace boost.interprocess.ipcdetail.intermodule_singleton_helpers.thread_safe_global_map_dependant
 {
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct unlink_map_logic { }
 }

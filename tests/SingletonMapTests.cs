@@ -16,31 +16,31 @@ public unsafe class SingletonMapTests
     public void NamedEntriesAreFoundInsertedAndErased()
     {
         var map = (windows_semaphore_based_map*)Module1.csd(4u);
-        Assert.True(Module1.boo(map, Low.Text("first")) == null);
-        ref_count_ptr* stored = Module1.bop(map, Low.Text("first"), Ref(0x1000, 1));
-        Module1.bop(map, Low.Text("second"), Ref(0x2000, 2));
-        Assert.True(stored == Module1.bop(map, Low.Text("first"), Ref(0x3000, 3)));
+        Assert.True(Module1.SingletonMapFind(map, Low.Text("first")) == null);
+        ref_count_ptr* stored = Module1.SingletonMapInsert(map, Low.Text("first"), Ref(0x1000, 1));
+        Module1.SingletonMapInsert(map, Low.Text("second"), Ref(0x2000, 2));
+        Assert.True(stored == Module1.SingletonMapInsert(map, Low.Text("first"), Ref(0x3000, 3)));
 
-        ref_count_ptr* first = Module1.boo(map, Low.Text("first"));
-        ref_count_ptr* second = Module1.boo(map, Low.Text("second"));
+        ref_count_ptr* first = Module1.SingletonMapFind(map, Low.Text("first"));
+        ref_count_ptr* second = Module1.SingletonMapFind(map, Low.Text("second"));
         Assert.Equal((0x1000, 1), (*(int*)first, *(int*)((int)first + 4)));
         Assert.Equal((0x2000, 2), (*(int*)second, *(int*)((int)second + 4)));
 
-        Assert.True(Module1.boq(map, Low.Text("first")));
-        Assert.True(Module1.boo(map, Low.Text("first")) == null);
-        Assert.False(Module1.boq(map, Low.Text("first")));
-        Assert.True(second == Module1.boo(map, Low.Text("second")));
+        Assert.True(Module1.SingletonMapErase(map, Low.Text("first")));
+        Assert.True(Module1.SingletonMapFind(map, Low.Text("first")) == null);
+        Assert.False(Module1.SingletonMapErase(map, Low.Text("first")));
+        Assert.True(second == Module1.SingletonMapFind(map, Low.Text("second")));
     }
 
     [Fact]
     public void DestroyingAMapFreesEveryEntry()
     {
         var map = (windows_semaphore_based_map*)Module1.csd(4u);
-        Module1.bop(map, Low.Text("first"), Ref(1, 1));
-        Module1.bop(map, Low.Text("second"), Ref(2, 1));
-        Module1.bom(map);
+        Module1.SingletonMapInsert(map, Low.Text("first"), Ref(1, 1));
+        Module1.SingletonMapInsert(map, Low.Text("second"), Ref(2, 1));
+        Module1.SingletonMapDelete(map);
         Assert.Equal(0, *(int*)map);
-        Assert.True(Module1.boo(map, Low.Text("second")) == null);
-        Module1.bom(null);
+        Assert.True(Module1.SingletonMapFind(map, Low.Text("second")) == null);
+        Module1.SingletonMapDelete(null);
     }
 }
