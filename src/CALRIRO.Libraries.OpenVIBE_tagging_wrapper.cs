@@ -1173,7 +1173,7 @@ internal partial class Module1
         return (boost.exception_detail.error_info_container*)*(int*)pointer;
     }
 
-    internal static unsafe long btd(boost.date_time.bq* value)
+    internal static unsafe long IntAdapterAsNumber(boost.date_time.int_adapter* value)
     {
         return *(long*)value;
     }
@@ -1182,7 +1182,7 @@ internal partial class Module1
     /// Each special value gets its own sentinel. Unknown values fall back to the not_a_date_time
     /// sentinel.
     /// </summary>
-    internal static unsafe boost.date_time.bp* bth(boost.date_time.bp* date,boost.date_time.special_values sv)
+    internal static unsafe boost.date_time.date* DateConstruct(boost.date_time.date* date,boost.date_time.special_values sv)
     {
         switch (sv)
         {
@@ -1207,9 +1207,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe boost.date_time.ha* btk(boost.date_time.ha* duration,int hours_in,int minutes_in,int seconds_in,long frac_sec_in)
+    internal static unsafe boost.date_time.time_duration* TimeDurationConstruct(boost.date_time.time_duration* duration,int hours_in,int minutes_in,int seconds_in,long frac_sec_in)
     {
-        *(long*)duration = bwg(hours_in, minutes_in, seconds_in, frac_sec_in);
+        *(long*)duration = ToTickCount(hours_in, minutes_in, seconds_in, frac_sec_in);
         return duration;
     }
 
@@ -1217,7 +1217,7 @@ internal partial class Module1
     /// The sentinels sit at the extremes of long, and any other value falls back to the
     /// not_a_date_time one.
     /// </summary>
-    internal static unsafe boost.date_time.ha* btk(boost.date_time.ha* duration,boost.date_time.special_values sv)
+    internal static unsafe boost.date_time.time_duration* TimeDurationConstruct(boost.date_time.time_duration* duration,boost.date_time.special_values sv)
     {
         switch (sv)
         {
@@ -1243,15 +1243,15 @@ internal partial class Module1
         return duration;
     }
 
-    internal static unsafe boost.date_time.hb* btl(boost.date_time.hb* time,boost.gregorian.date* day,boost.posix_time.time_duration* td,boost.date_time.dst_flags dst)
+    internal static unsafe boost.date_time.base_time* BaseTimeConstruct(boost.date_time.base_time* time,boost.gregorian.date* day,boost.posix_time.time_duration* td,boost.date_time.dst_flags dst)
     {
-        byu((boost.date_time.fb*)time, day, td);
+        GetTimeRep((boost.date_time.counted_time_rep*)time, day, td);
         return time;
     }
 
-    internal static unsafe boost.date_time.hb* btl(boost.date_time.hb* time,boost.date_time.special_values sv)
+    internal static unsafe boost.date_time.base_time* BaseTimeConstruct(boost.date_time.base_time* time,boost.date_time.special_values sv)
     {
-        bwi((boost.date_time.fb*)time, sv);
+        GetTimeRep((boost.date_time.counted_time_rep*)time, sv);
         return time;
     }
 

@@ -52,15 +52,15 @@ namespace boost.date_time
     /// <summary>
     /// A date: a 32-bit day number.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct bp { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct bq { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct date { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct int_adapter { }
 
     /// <summary>
     /// A time: one 64-bit count of microsecond ticks.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fb { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ha { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct hb { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct counted_time_rep { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct time_duration { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct base_time { }
 }
 
 namespace boost.gregorian
