@@ -84,22 +84,22 @@ internal partial class Module1
         return target;
     }
 
-    internal static unsafe std.tr1._Ignore* bpo(std.tr1._Ignore* ignore)
+    internal static unsafe std.tr1._Ignore* IgnoreConstruct(std.tr1._Ignore* ignore)
     {
         return ignore;
     }
 
-    internal static unsafe boost.intrusive.detail.dummy_constptr* bpp(boost.intrusive.detail.dummy_constptr* pointer,void* value)
+    internal static unsafe boost.intrusive.detail.dummy_constptr* DummyConstptrConstruct(boost.intrusive.detail.dummy_constptr* pointer,void* value)
     {
         return pointer;
     }
 
-    internal static unsafe void* bpq(boost.intrusive.detail.dummy_constptr* pointer)
+    internal static unsafe void* DummyConstptrGet(boost.intrusive.detail.dummy_constptr* pointer)
     {
         return null;
     }
 
-    internal static unsafe boost.container.container_detail.ch.const_iterator* bps(boost.container.container_detail.ch.const_iterator* target,boost.container.container_detail.ch.const_iterator* source)
+    internal static unsafe boost.container.container_detail.ch.const_iterator* ConstIteratorAssign(boost.container.container_detail.ch.const_iterator* target,boost.container.container_detail.ch.const_iterator* source)
     {
         *(int*)target = *(int*)source;
         return target;
@@ -1162,13 +1162,13 @@ internal partial class Module1
         return *(int*)iterator != *(int*)_Right;
     }
 
-    internal static unsafe boost.exception_detail.gr* bsz(boost.exception_detail.gr* pointer)
+    internal static unsafe boost.exception_detail.refcount_ptr* RefcountPtrConstruct(boost.exception_detail.refcount_ptr* pointer)
     {
         *(int*)pointer = 0;
         return pointer;
     }
 
-    internal static unsafe boost.exception_detail.error_info_container* btc(boost.exception_detail.gr* pointer)
+    internal static unsafe boost.exception_detail.error_info_container* RefcountPtrGet(boost.exception_detail.refcount_ptr* pointer)
     {
         return (boost.exception_detail.error_info_container*)*(int*)pointer;
     }
@@ -1259,13 +1259,13 @@ internal partial class Module1
     /// Steps the read position back by one byte. _Meta == -1 only steps back. Any other value is
     /// written into the freed slot.
     /// </summary>
-    internal static unsafe int btt(std.hf* buffer,int _Meta)
+    internal static unsafe int StringbufPbackfail(std.stringbuf* buffer,int _Meta)
     {
-        if (crl((std.fq*)buffer) != null && crl((std.fq*)buffer) > crk((std.fq*)buffer))
+        if (StreambufGptr((std.streambuf*)buffer) != null && StreambufGptr((std.streambuf*)buffer) > StreambufEback((std.streambuf*)buffer))
         {
             if (-1 != _Meta)
             {
-                sbyte* previous = crl((std.fq*)buffer) - 1;
+                sbyte* previous = StreambufGptr((std.streambuf*)buffer) - 1;
                 // When the earlier byte differs from _Meta and bit 2 of the flags at +64 is set,
                 // the put-back is refused.
                 if ((sbyte)_Meta != *previous && (*(int*)((int)buffer + 64) & 2) != 0)
@@ -1273,10 +1273,10 @@ internal partial class Module1
                     return -1;
                 }
             }
-            crp((std.fq*)buffer, -1);
+            StreambufGbump((std.streambuf*)buffer, -1);
             if (-1 != _Meta)
             {
-                *crl((std.fq*)buffer) = ((sbyte)_Meta);
+                *StreambufGptr((std.streambuf*)buffer) = ((sbyte)_Meta);
             }
             int result;
             // Success with _Meta == -1 returns 0, so the caller never gets back -1, which is the
@@ -1298,32 +1298,32 @@ internal partial class Module1
     /// Returns the byte at the read position without moving past it, or -1 when nothing can be
     /// read.
     /// </summary>
-    internal static unsafe int btu(std.hf* buffer)
+    internal static unsafe int StringbufUnderflow(std.stringbuf* buffer)
     {
-        if (crl((std.fq*)buffer) == null)
+        if (StreambufGptr((std.streambuf*)buffer) == null)
         {
             return -1;
         }
-        if (crl((std.fq*)buffer) < cro((std.fq*)buffer))
+        if (StreambufGptr((std.streambuf*)buffer) < StreambufEgptr((std.streambuf*)buffer))
         {
             // Casting to byte makes a 0xFF byte come back as 255 rather than -1, so it is not
             // mistaken for the failure value.
-            return (byte)*crl((std.fq*)buffer);
+            return (byte)*StreambufGptr((std.streambuf*)buffer);
         }
         // Bit 4 of the flags at +64 must be clear. The int at +60 is a high-water mark that can
         // lie past the current read end.
-        if ((*(int*)((int)buffer + 64) & 4) == 0 && crn((std.fq*)buffer) != null)
+        if ((*(int*)((int)buffer + 64) & 4) == 0 && StreambufPptr((std.streambuf*)buffer) != null)
         {
-            if (crn((std.fq*)buffer) > crl((std.fq*)buffer) || (uint)*(int*)((int)buffer + 60) > (uint)crl((std.fq*)buffer))
+            if (StreambufPptr((std.streambuf*)buffer) > StreambufGptr((std.streambuf*)buffer) || (uint)*(int*)((int)buffer + 60) > (uint)StreambufGptr((std.streambuf*)buffer))
             {
-                // The high-water mark is first raised to crn so the read end never shrinks below
-                // what has been written.
-                if ((uint)*(int*)((int)buffer + 60) < (uint)crn((std.fq*)buffer))
+                // The high-water mark is first raised to the put position so the read end never
+                // shrinks below what has been written.
+                if ((uint)*(int*)((int)buffer + 60) < (uint)StreambufPptr((std.streambuf*)buffer))
                 {
-                    *(int*)((int)buffer + 60) = (int)crn((std.fq*)buffer);
+                    *(int*)((int)buffer + 60) = (int)StreambufPptr((std.streambuf*)buffer);
                 }
-                crq((std.fq*)buffer, crk((std.fq*)buffer), crl((std.fq*)buffer), *(int*)((int)buffer + 60));
-                return (byte)*crl((std.fq*)buffer);
+                StreambufSetg((std.streambuf*)buffer, StreambufEback((std.streambuf*)buffer), StreambufGptr((std.streambuf*)buffer), *(int*)((int)buffer + 60));
+                return (byte)*StreambufGptr((std.streambuf*)buffer);
             }
         }
         return -1;

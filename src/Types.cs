@@ -24,12 +24,12 @@ namespace std
     /// <summary>
     /// Stream buffer: +4 eback, +8 gptr, +12 egptr, +16 pbase, +20 pptr, +24 epptr.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct fq { }
+    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct streambuf { }
 
     /// <summary>
-    /// A std.fq followed, at +60, by the high-water mark and, at +64, the flags.
+    /// A std.streambuf followed, at +60, by the high-water mark and, at +64, the flags.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 68)] internal struct hf { }
+    [StructLayout(LayoutKind.Sequential, Size = 68)] internal struct stringbuf { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct hh { }
 }
 
@@ -75,7 +75,7 @@ namespace boost.posix_time
 
 namespace boost.exception_detail
 {
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gr { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct refcount_ptr { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct error_info_container { }
 }
 
