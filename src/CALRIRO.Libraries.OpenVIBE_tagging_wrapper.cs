@@ -846,7 +846,7 @@ internal partial class Module1
     {
         // Eight bytes hold the two result ints. The block is not freed here, so the caller keeps
         // it.
-        int* result = (int*)csd(8u);
+        int* result = (int*)@new(8u);
         double minimum = *VRPNData;
         int minimumIndex = 0;
         int index = 1;

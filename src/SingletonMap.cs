@@ -1,6 +1,6 @@
 internal partial class Module1
 {
-    // The map is a list of entries from csd: the next entry +0, the name (std.@string) +4 and the
+    // The map is a list of entries from @new: the next entry +0, the name (std.@string) +4 and the
     // ref_count_ptr +28.
 
     /// <summary>
@@ -27,7 +27,7 @@ internal partial class Module1
         boost.interprocess.ipcdetail.ref_count_ptr* stored = NamedEntryFind(map, name);
         if (stored == null)
         {
-            int entry = (int)csd(36u);
+            int entry = (int)@new(36u);
             StringConstruct((std.@string*)(entry + 4), name);
             *(long*)(entry + 28) = *(long*)@ref;
             *(int*)entry = *(int*)map;

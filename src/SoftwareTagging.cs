@@ -16,13 +16,13 @@ internal partial class Module1
 
     /// <summary>
     /// The path of the named shared memory, in the temporary folder that both sides find. The
-    /// string comes from csd; the caller frees it.
+    /// string comes from @new; the caller frees it.
     /// </summary>
     internal static unsafe std.@string* SharedMemoryPath(sbyte* name)
     {
         sbyte* folder = stackalloc sbyte[260];
         GetTempPathA(260, folder);
-        std.@string* path = StringConstruct((std.@string*)csd(24u), folder);
+        std.@string* path = StringConstruct((std.@string*)@new(24u), folder);
         StringAppend(path, name);
         return path;
     }
@@ -36,7 +36,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int MessageQueueOpen(sbyte* name, bool create)
     {
-        int queue = (int)csd(52u);
+        int queue = (int)@new(52u);
         boost.interprocess.shared_memory_object* memory = SharedMemoryConstruct((boost.interprocess.shared_memory_object*)queue);
         StringSet((std.@string*)(queue + 8), name);
         std.@string* path = SharedMemoryPath(name);

@@ -13,7 +13,7 @@ internal partial class Module1
 
     /// <summary>
     /// Makes room for newSize characters, keeping the text: the capacity grows to newSize rounded up
-    /// to the inline one, or by half when that is more, in a block from csd.
+    /// to the inline one, or by half when that is more, in a block from @new.
     /// </summary>
     static unsafe void StringReserve(void* str, uint newSize, int charSize)
     {
@@ -23,7 +23,7 @@ internal partial class Module1
             return;
         }
         uint newCapacity = Math.Max(newSize | (16u / (uint)charSize - 1), capacity + capacity / 2);
-        byte* block = (byte*)csd((newCapacity + 1) * (uint)charSize);
+        byte* block = (byte*)@new((newCapacity + 1) * (uint)charSize);
         uint bytes = ((uint)*(int*)((int)str + 16) + 1) * (uint)charSize;
         Buffer.MemoryCopy(StringData(str, charSize), block, bytes, bytes);
         if (16u / (uint)charSize <= capacity)

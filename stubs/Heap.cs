@@ -1,4 +1,4 @@
-// Stand-in for the C runtime heap that the DLL imports: operator new (csd) and operator delete.
+// Stand-in for the C runtime heap that the DLL imports: operator new (@new) and operator delete.
 // The DLL keeps pointers in 32-bit ints, so every block is mapped with Linux's mmap below 2 GiB, and
 // a block freed is given back with munmap. The views of MapViewOfFileEx come from here too.
 using System;
@@ -69,7 +69,7 @@ internal partial class Module1
     /// <summary>
     /// operator new: a zeroed block below 2 GiB.
     /// </summary>
-    internal static unsafe void* csd(uint size)
+    internal static unsafe void* @new(uint size)
     {
         return MapLow(size, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS, -1);
     }

@@ -184,7 +184,7 @@ public unsafe class ChannelTests
     [Fact]
     public void LowestScoresPickTheRowAndTheColumnKeepingTheFirstOnATie()
     {
-        double* scores = (double*)Module1.csd(8 * 5);
+        double* scores = (double*)Module1.@new(8 * 5);
         double[] values = { 5, 2, 7, 4, 1 };
         for (int i = 0; i < values.Length; i++)
         {

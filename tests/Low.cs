@@ -5,7 +5,7 @@ using System.Text;
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Blocks for Module1 come from csd, below 2 GiB, as new made them.
+/// Blocks for Module1 come from operator new, below 2 GiB, as the DLL's callers had them.
 /// </summary>
 internal static unsafe class Low
 {
@@ -13,14 +13,14 @@ internal static unsafe class Low
 
     internal static sbyte* Text(string text)
     {
-        byte* block = (byte*)Module1.csd((uint)text.Length + 1);
+        byte* block = (byte*)Module1.@new((uint)text.Length + 1);
         Encoding.Latin1.GetBytes(text, new Span<byte>(block, text.Length));
         return (sbyte*)block;
     }
 
     internal static std.@string* Str(string text)
     {
-        return Module1.StringConstruct((std.@string*)Module1.csd(24u), Text(text));
+        return Module1.StringConstruct((std.@string*)Module1.@new(24u), Text(text));
     }
 
     internal static string Read(std.@string* str)
@@ -31,7 +31,7 @@ internal static unsafe class Low
 
     internal static OVComm* Channel(int mode, string name = null)
     {
-        OVComm* comm = (OVComm*)Module1.csd(44u);
+        OVComm* comm = (OVComm*)Module1.@new(44u);
         new Span<byte>(comm, 44).Fill(0xee);
         return Module1.OVCommCreate(comm, mode, Port, name == null ? null : Text(name));
     }

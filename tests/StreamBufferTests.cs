@@ -9,12 +9,12 @@ public unsafe class StreamBufferTests
     /// </summary>
     static std.stringbuf* Buffer(int next, int end, int written, out int text)
     {
-        text = (int)Module1.csd(8u);
+        text = (int)Module1.@new(8u);
         for (int i = 0; i < 6; i++)
         {
             *(byte*)(text + i) = (byte)('a' + i);
         }
-        var buffer = (std.stringbuf*)Module1.csd(68u);
+        var buffer = (std.stringbuf*)Module1.@new(68u);
         Module1.StreambufSetg((std.streambuf*)buffer, (sbyte*)text, (sbyte*)(text + next), text + end);
         *(int*)((int)buffer + 16) = text;
         *(int*)((int)buffer + 20) = text + written;

@@ -14,7 +14,7 @@ public unsafe class StringTests
         Assert.Equal("short and then long", Low.Read(str));
         Assert.True(Capacity(str) >= 19u);
         Assert.Equal(0, Module1.StringCompare(str, Low.Text("short and then long")));
-        std.@string* copy = Module1.StringCopyConstruct((std.@string*)Module1.csd(24u), str);
+        std.@string* copy = Module1.StringCopyConstruct((std.@string*)Module1.@new(24u), str);
         Assert.Equal(0, Module1.StringCompare(copy, str));
 
         Module1.StringResize(str, 5);
@@ -70,17 +70,17 @@ public unsafe class StringTests
     public void TwoByteStringCopiesPastItsInlineBuffer()
     {
         const string text = "twelve chars";
-        short* chars = (short*)Module1.csd((uint)(2 * (text.Length + 1)));
+        short* chars = (short*)Module1.@new((uint)(2 * (text.Length + 1)));
         for (int i = 0; i < text.Length; i++)
         {
             chars[i] = (short)text[i];
         }
-        int source = (int)Module1.csd(24u);
+        int source = (int)Module1.@new(24u);
         *(int*)source = (int)chars;
         *(int*)(source + 16) = text.Length;
         *(int*)(source + 20) = text.Length;
 
-        std.wstring* copy = Module1.WstringConstruct((std.wstring*)Module1.csd(24u), (std.wstring*)source);
+        std.wstring* copy = Module1.WstringConstruct((std.wstring*)Module1.@new(24u), (std.wstring*)source);
         Assert.Equal((uint)text.Length, Module1.WstringSize(copy));
         Assert.True(Capacity(copy) >= 8u);
         Assert.Equal(text + "\0", new string((char*)*(int*)copy, 0, text.Length + 1));
