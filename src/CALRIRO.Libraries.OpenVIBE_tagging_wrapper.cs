@@ -16,7 +16,7 @@ internal partial class Module1
             }
             else
             {
-                SingletonMapDestroy((boost.interprocess.ipcdetail.intermodule_singleton_helpers.windows_semaphore_based_map*)addr);
+                SingletonMapDestroy(map);
                 destroyed = true;
             }
         }
@@ -24,7 +24,7 @@ internal partial class Module1
         {
             if (!destroyed)
             {
-                delete((void*)map, addr);
+                delete(map, addr);
             }
         }
     }
@@ -111,14 +111,13 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void MappedRegionClose(boost.interprocess.mapped_region* region)
     {
-        uint handle;
         uint baseAddress = (uint)*(int*)region;
         if (baseAddress != 0)
         {
             UnmapViewOfFile((int)baseAddress - *(int*)((int)region + 8));
             *(int*)region = 0;
         }
-        handle = (uint)*(int*)((int)region + 16);
+        uint handle = (uint)*(int*)((int)region + 16);
         if (handle != 0xffffffff)
         {
             CloseHandle(handle);
@@ -159,14 +158,13 @@ internal partial class Module1
 
     internal static unsafe void MappedRegionDestroy(boost.interprocess.mapped_region* region)
     {
-        uint handle;
         uint baseAddress = (uint)*(int*)region;
         if (baseAddress != 0)
         {
             UnmapViewOfFile((int)baseAddress - *(int*)((int)region + 8));
             *(int*)region = 0;
         }
-        handle = (uint)*(int*)((int)region + 16);
+        uint handle = (uint)*(int*)((int)region + 16);
         if (handle != 0xffffffff)
         {
             CloseHandle(handle);
@@ -257,7 +255,7 @@ internal partial class Module1
         else if (mode == 4)
         {
             // Mode 4 keeps only the low 8 bits. A code of 300 goes out as 44.
-            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), (sbyte)code);
         }
         else if (mode == 3)
         {
@@ -280,7 +278,7 @@ internal partial class Module1
         }
         else if (mode == 4)
         {
-            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), (sbyte)code);
         }
         else if (mode == 3)
         {
@@ -297,7 +295,7 @@ internal partial class Module1
     {
         *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + 100;
         SendTargetRow(comm, offset);
-        *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + -100;
+        *(int*)((int)comm + 12) = *(int*)((int)comm + 12) - 100;
     }
 
     /// <summary>
@@ -307,7 +305,7 @@ internal partial class Module1
     {
         *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + 100;
         SendTargetColumn(comm, offset);
-        *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + -100;
+        *(int*)((int)comm + 16) = *(int*)((int)comm + 16) - 100;
     }
 
     /// <summary>
@@ -328,7 +326,7 @@ internal partial class Module1
         }
         else if (mode == 4)
         {
-            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), (sbyte)code);
         }
         else if (mode == 3)
         {
@@ -353,7 +351,7 @@ internal partial class Module1
         }
         else if (mode == 4)
         {
-            SerialWrite(*(int*)((int)comm + 8), ((sbyte)code));
+            SerialWrite(*(int*)((int)comm + 8), (sbyte)code);
         }
         else if (mode == 3)
         {
@@ -373,11 +371,11 @@ internal partial class Module1
         }
         else if (mode == 2)
         {
-            ParallelWrite(*(int*)((int)comm + 4), ((uint)value));
+            ParallelWrite(*(int*)((int)comm + 4), (uint)value);
         }
         else if (mode == 4)
         {
-            SerialWrite(*(int*)((int)comm + 8), ((sbyte)value));
+            SerialWrite(*(int*)((int)comm + 8), (sbyte)value);
         }
         else if (mode == 3)
         {
@@ -393,11 +391,11 @@ internal partial class Module1
         int mode = *(int*)comm;
         if (mode == 1)
         {
-            ParallelWrite(*(int*)((int)comm + 4), (uint)0);
+            ParallelWrite(*(int*)((int)comm + 4), 0);
         }
         else if (mode == 2)
         {
-            ParallelWrite(*(int*)((int)comm + 4), (uint)0);
+            ParallelWrite(*(int*)((int)comm + 4), 0);
         }
         else if (mode == 4)
         {
@@ -422,11 +420,11 @@ internal partial class Module1
         }
         else if (mode == 4)
         {
-            SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 36))));
+            SerialWrite(*(int*)((int)comm + 8), (sbyte)*(int*)((int)comm + 36));
         }
         else if (mode == 3)
         {
-            ST_TagNow((ulong)(*(int*)((int)comm + 36)));
+            ST_TagNow((ulong)*(int*)((int)comm + 36));
         }
     }
 
@@ -444,11 +442,11 @@ internal partial class Module1
             }
             else if (mode == 4)
             {
-                SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 32))));
+                SerialWrite(*(int*)((int)comm + 8), (sbyte)*(int*)((int)comm + 32));
             }
             else if (mode == 3)
             {
-                ST_TagNow((ulong)(*(int*)((int)comm + 32)));
+                ST_TagNow((ulong)*(int*)((int)comm + 32));
             }
         }
     }
@@ -467,11 +465,11 @@ internal partial class Module1
             }
             else if (mode == 4)
             {
-                SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 28))));
+                SerialWrite(*(int*)((int)comm + 8), (sbyte)*(int*)((int)comm + 28));
             }
             else if (mode == 3)
             {
-                ST_TagNow((ulong)(*(int*)((int)comm + 28)));
+                ST_TagNow((ulong)*(int*)((int)comm + 28));
             }
         }
     }
@@ -490,11 +488,11 @@ internal partial class Module1
             }
             else if (mode == 4)
             {
-                SerialWrite(*(int*)((int)comm + 8), ((sbyte)(*(int*)((int)comm + 40))));
+                SerialWrite(*(int*)((int)comm + 8), (sbyte)*(int*)((int)comm + 40));
             }
             else if (mode == 3)
             {
-                ST_TagNow((ulong)(*(int*)((int)comm + 40)));
+                ST_TagNow((ulong)*(int*)((int)comm + 40));
             }
         }
     }
@@ -698,7 +696,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void SendSerialByte(OVComm* comm,int input)
     {
-        SerialWrite(*(int*)((int)comm + 8), ((sbyte)input));
+        SerialWrite(*(int*)((int)comm + 8), (sbyte)input);
     }
 
     /// <summary>
@@ -806,7 +804,7 @@ internal partial class Module1
         {
             *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + 100;
             SendTargetRow(comm, code);
-            *(int*)((int)comm + 12) = *(int*)((int)comm + 12) + -100;
+            *(int*)((int)comm + 12) = *(int*)((int)comm + 12) - 100;
         }
         else
         {
@@ -827,7 +825,7 @@ internal partial class Module1
         {
             *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + 100;
             SendTargetColumn(comm, code);
-            *(int*)((int)comm + 16) = *(int*)((int)comm + 16) + -100;
+            *(int*)((int)comm + 16) = *(int*)((int)comm + 16) - 100;
         }
         else
         {
@@ -856,7 +854,7 @@ internal partial class Module1
             {
                 // A strict less-than keeps the first index on a tie, so equal scores resolve to
                 // the lowest row.
-                if ((*(double*)(index * 8 + (int)VRPNData) < minimum))
+                if (*(double*)(index * 8 + (int)VRPNData) < minimum)
                 {
                     minimum = *(double*)(index * 8 + (int)VRPNData);
                     minimumIndex = index;
@@ -875,7 +873,7 @@ internal partial class Module1
         {
             do
             {
-                if ((*(double*)(index * 8 + (int)VRPNData) < minimum))
+                if (*(double*)(index * 8 + (int)VRPNData) < minimum)
                 {
                     minimum = *(double*)(index * 8 + (int)VRPNData);
                     minimumIndex = index;
@@ -1276,7 +1274,7 @@ internal partial class Module1
             StreambufGbump((std.streambuf*)buffer, -1);
             if (-1 != _Meta)
             {
-                *StreambufGptr((std.streambuf*)buffer) = ((sbyte)_Meta);
+                *StreambufGptr((std.streambuf*)buffer) = (sbyte)_Meta;
             }
             int result;
             // Success with _Meta == -1 returns 0, so the caller never gets back -1, which is the
