@@ -29,7 +29,7 @@ internal static unsafe class Program
         byte[] name = Encoding.ASCII.GetBytes((device ?? "tagging_example") + "\0");
         fixed (byte* namePointer = name)
         {
-            OVComm* comm = Module1.OVCommCreate((OVComm*)Module1.@new(44u), mode, Port, (sbyte*)namePointer);
+            OVComm* comm = Module1.OVCommCreate((OVComm*)Module1.@new((uint)sizeof(OVComm)), mode, Port, (sbyte*)namePointer);
             if (mode == 3)
             {
                 queue = Module1.AcquisitionOpen((sbyte*)namePointer);

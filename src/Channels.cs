@@ -16,7 +16,7 @@ internal partial class Module1
         }
         if (mode == 4)
         {
-            serialib* serial = (serialib*)@new(4u);
+            serialib* serial = (serialib*)@new((uint)sizeof(serialib));
             SerialOpen(serial, name);
             *(int*)((int)comm + 8) = (int)serial;
         }

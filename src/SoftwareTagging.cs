@@ -22,7 +22,7 @@ internal partial class Module1
     {
         sbyte* folder = stackalloc sbyte[260];
         GetTempPathA(260, folder);
-        std.@string* path = StringConstruct((std.@string*)@new(24u), folder);
+        std.@string* path = StringConstruct((std.@string*)@new((uint)sizeof(std.@string)), folder);
         StringAppend(path, name);
         return path;
     }

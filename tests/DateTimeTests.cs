@@ -9,7 +9,7 @@ public unsafe class DateTimeTests
 
     static void* Date(special_values? sv, int dayNumber = 0)
     {
-        int block = (int)Module1.@new(4u);
+        int block = (int)Module1.@new((uint)sizeof(date));
         if (sv.HasValue)
         {
             Module1.DateConstruct((date*)block, sv.Value);
@@ -24,7 +24,7 @@ public unsafe class DateTimeTests
     [Fact]
     public void DurationCountsMicrosecondTicksFromItsParts()
     {
-        var duration = (time_duration*)Module1.@new(8u);
+        var duration = (time_duration*)Module1.@new((uint)sizeof(time_duration));
         Module1.TimeDurationConstruct(duration, 1, 2, 3, 4);
         Assert.Equal(3723000004L, Ticks(duration));
         Module1.TimeDurationConstruct(duration, -1, 2, 3, 4);
@@ -34,9 +34,9 @@ public unsafe class DateTimeTests
     [Fact]
     public void TimeIsTheDayPlusTheTimeOfDay()
     {
-        var td = (time_duration*)Module1.@new(8u);
+        var td = (time_duration*)Module1.@new((uint)sizeof(time_duration));
         Module1.TimeDurationConstruct(td, 1, 0, 0, 0);
-        var time = (base_time*)Module1.@new(8u);
+        var time = (base_time*)Module1.@new((uint)sizeof(base_time));
         Module1.BaseTimeConstruct(time, (boost.gregorian.date*)Date(null, 2440588), (boost.posix_time.time_duration*)td, dst_flags.not_dst);
         Assert.Equal(2440588L * 86400000000L + 3600000000L, Ticks(time));
     }
@@ -44,8 +44,8 @@ public unsafe class DateTimeTests
     [Fact]
     public void SpecialDatesAndValuesGiveSpecialTimes()
     {
-        var td = (time_duration*)Module1.@new(8u);
-        var time = (base_time*)Module1.@new(8u);
+        var td = (time_duration*)Module1.@new((uint)sizeof(time_duration));
+        var time = (base_time*)Module1.@new((uint)sizeof(base_time));
         Module1.TimeDurationConstruct(td, 1, 0, 0, 0);
         Module1.BaseTimeConstruct(time, (boost.gregorian.date*)Date(special_values.pos_infin), (boost.posix_time.time_duration*)td, dst_flags.not_dst);
         Assert.Equal(long.MaxValue, Ticks(time));
@@ -66,7 +66,7 @@ public unsafe class DateTimeTests
     public void UnknownSpecialValuesFallBackToNotADateTime()
     {
         Assert.Equal(-2, *(int*)Date((special_values)99));
-        var duration = (time_duration*)Module1.@new(8u);
+        var duration = (time_duration*)Module1.@new((uint)sizeof(time_duration));
         Module1.TimeDurationConstruct(duration, (special_values)99);
         Assert.Equal(NotADateTime, Ticks(duration));
     }

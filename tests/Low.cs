@@ -20,7 +20,7 @@ internal static unsafe class Low
 
     internal static std.@string* Str(string text)
     {
-        return Module1.StringConstruct((std.@string*)Module1.@new(24u), Text(text));
+        return Module1.StringConstruct((std.@string*)Module1.@new((uint)sizeof(std.@string)), Text(text));
     }
 
     internal static string Read(std.@string* str)
@@ -31,8 +31,8 @@ internal static unsafe class Low
 
     internal static OVComm* Channel(int mode, string name = null)
     {
-        OVComm* comm = (OVComm*)Module1.@new(44u);
-        new Span<byte>(comm, 44).Fill(0xee);
+        OVComm* comm = (OVComm*)Module1.@new((uint)sizeof(OVComm));
+        new Span<byte>(comm, sizeof(OVComm)).Fill(0xee);
         return Module1.OVCommCreate(comm, mode, Port, name == null ? null : Text(name));
     }
 }

@@ -6,7 +6,7 @@ public unsafe class SingletonMapTests
 {
     static ref_count_ptr* Ref(int pointer, int count)
     {
-        int @ref = (int)Module1.@new(8u);
+        int @ref = (int)Module1.@new((uint)sizeof(ref_count_ptr));
         *(int*)@ref = pointer;
         *(int*)(@ref + 4) = count;
         return (ref_count_ptr*)@ref;
@@ -15,7 +15,7 @@ public unsafe class SingletonMapTests
     [Fact]
     public void NamedEntriesAreFoundInsertedAndErased()
     {
-        var map = (windows_semaphore_based_map*)Module1.@new(4u);
+        var map = (windows_semaphore_based_map*)Module1.@new((uint)sizeof(windows_semaphore_based_map));
         Assert.True(Module1.SingletonMapFind(map, Low.Text("first")) == null);
         ref_count_ptr* stored = Module1.SingletonMapInsert(map, Low.Text("first"), Ref(0x1000, 1));
         Module1.SingletonMapInsert(map, Low.Text("second"), Ref(0x2000, 2));
@@ -35,7 +35,7 @@ public unsafe class SingletonMapTests
     [Fact]
     public void DestroyingAMapFreesEveryEntry()
     {
-        var map = (windows_semaphore_based_map*)Module1.@new(4u);
+        var map = (windows_semaphore_based_map*)Module1.@new((uint)sizeof(windows_semaphore_based_map));
         Module1.SingletonMapInsert(map, Low.Text("first"), Ref(1, 1));
         Module1.SingletonMapInsert(map, Low.Text("second"), Ref(2, 1));
         Module1.SingletonMapDelete(map);

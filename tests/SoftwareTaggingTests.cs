@@ -99,7 +99,7 @@ public unsafe class SoftwareTaggingTests
         Assert.True(view != null && view == Module1.MappedRegionPageStart(region));
         Assert.Equal((uint)(32 + Module1.QueueMessages * Module1.QueueMessageSize), Module1.MappedRegionSize(region));
 
-        mapped_region* other = Module1.MappedRegionConstruct((mapped_region*)Module1.@new(20u));
+        mapped_region* other = Module1.MappedRegionConstruct((mapped_region*)Module1.@new((uint)sizeof(mapped_region)));
         Module1.MappedRegionSwap(other, region);
         Assert.True(Module1.MappedRegionAddress(region) == null);
         Assert.Equal(-1, *(int*)((int)region + 16));
@@ -119,7 +119,7 @@ public unsafe class SoftwareTaggingTests
     [Fact]
     public void NotifyPostsTheCommandOnlyWhenSomeoneWaitsAndUnlockFreesTheMutex()
     {
-        int condition = (int)Module1.@new(12u);
+        int condition = (int)Module1.@new((uint)sizeof(spin_condition));
         Module1.SpinConditionNotifyOne((spin_condition*)condition);
         Assert.Equal(0, *(int*)condition);
         Assert.Equal(0, *(int*)(condition + 4));

@@ -14,7 +14,7 @@ public unsafe class StreamBufferTests
         {
             *(byte*)(text + i) = (byte)('a' + i);
         }
-        var buffer = (std.stringbuf*)Module1.@new(68u);
+        var buffer = (std.stringbuf*)Module1.@new((uint)sizeof(std.stringbuf));
         Module1.StreambufSetg((std.streambuf*)buffer, (sbyte*)text, (sbyte*)(text + next), text + end);
         *(int*)((int)buffer + 16) = text;
         *(int*)((int)buffer + 20) = text + written;

@@ -14,7 +14,7 @@ public unsafe class StringTests
         Assert.Equal("short and then long", Low.Read(str));
         Assert.True(Capacity(str) >= 19u);
         Assert.Equal(0, Module1.StringCompare(str, Low.Text("short and then long")));
-        std.@string* copy = Module1.StringCopyConstruct((std.@string*)Module1.@new(24u), str);
+        std.@string* copy = Module1.StringCopyConstruct((std.@string*)Module1.@new((uint)sizeof(std.@string)), str);
         Assert.Equal(0, Module1.StringCompare(copy, str));
 
         Module1.StringResize(str, 5);
@@ -75,12 +75,12 @@ public unsafe class StringTests
         {
             chars[i] = (short)text[i];
         }
-        int source = (int)Module1.@new(24u);
+        int source = (int)Module1.@new((uint)sizeof(std.wstring));
         *(int*)source = (int)chars;
         *(int*)(source + 16) = text.Length;
         *(int*)(source + 20) = text.Length;
 
-        std.wstring* copy = Module1.WstringConstruct((std.wstring*)Module1.@new(24u), (std.wstring*)source);
+        std.wstring* copy = Module1.WstringConstruct((std.wstring*)Module1.@new((uint)sizeof(std.wstring)), (std.wstring*)source);
         Assert.Equal((uint)text.Length, Module1.WstringSize(copy));
         Assert.True(Capacity(copy) >= 8u);
         Assert.Equal(text + "\0", new string((char*)*(int*)copy, 0, text.Length + 1));
